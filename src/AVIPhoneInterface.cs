@@ -1,0 +1,10 @@
+internal class AVIPhoneInterface
+{
+	/// <summary>
+	/// Always reports false, so callers treat every device as non-iPad.
+	/// </summary>
+	public static bool iOSDeviceIsIpad()
+	{
+		return false;
+	}
+}
