@@ -763,6 +763,26 @@ public partial class CarController : MonoBehaviour {
 
     #region LANE CHANGING
 
+    /// <summary>
+    /// Fires rays toward the lane on the given side from the car's rear, middle and front.
+    /// True when none hits, so the lane is free to move into.
+    /// </summary>
+    /// <param name="isLeft">Check the lane to the left?</param>
+    private bool ChangeLaneRayCast(bool isLeft)
+    {
+        Vector3 side = isLeft ? -CarToControl.CarBody.right : CarToControl.CarBody.right;
+        for (int i = -1; i <= 1; i++)
+        {
+            Vector3 origin = CarToControl.CarBody.position + Vector3.up * TIME_BETWEEN_HAZARD_BLINK
+                + CarToControl.ForwardVector * (i * CarToControl.Extents.z);
+            if (Physics.Raycast(origin, side, 4 + distanceToSideSwipe))
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
     /// <summary> 
     /// Check to see if we should change lanes by fireing off a raycast to the left and right
     /// </summary> 

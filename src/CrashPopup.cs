@@ -68,7 +68,7 @@ public class CrashPopup : MonoBehaviour, MenuInterface
             resurrectionCost *= 2;
         }
         GemCost.text = resurrectionCost.ToString();
-        if (GameManager.Instance.CurrentGameType == GameType.Normal)
+        if (GameManager.Instance.CurrentGameType == GameManager.GameType.Standard)
         {
             crashText.SetActive(true);
             outtaTimeText.SetActive(false);

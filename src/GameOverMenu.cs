@@ -286,7 +286,7 @@ public class GameOverMenu : MonoBehaviour, MenuInterface
 		if(!PlayerData.FacebookLiked) {
 			PlayerData.Gems+=2;
 			if(!PopupPanel.Instance.IsShowing) {
-				PopupPanel.Instance.Choice(GameAudioController.Instance.IAPPurchaseSuccess, "FACEBOOK REWARD", "You Earned " + 2 + " Gems!");
+				PopupPanel.Instance.Choice(GameAudioController.Instance.IAPPurchaseSuccess, "FACEBOOK REWARD", "You Earned " + 2 + " Gems!", null);
 			}
 		}
 		PlayerData.FacebookLiked = true;
@@ -301,7 +301,7 @@ public class GameOverMenu : MonoBehaviour, MenuInterface
 		if(!PlayerData.TwitterLiked) {
 			PlayerData.Gems+=2;
 			if(!PopupPanel.Instance.IsShowing) {
-				PopupPanel.Instance.Choice(GameAudioController.Instance.IAPPurchaseSuccess, "TWITTER REWARD", "You Earned " + 2 + " Gems!");
+				PopupPanel.Instance.Choice(GameAudioController.Instance.IAPPurchaseSuccess, "TWITTER REWARD", "You Earned " + 2 + " Gems!", null);
 			}
 		}
 		PlayerData.TwitterLiked = true;

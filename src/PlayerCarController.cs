@@ -77,8 +77,8 @@ public class PlayerCarController : CarController
 		CarToControl.NOSTime = CarData.GetMaxNOSTimeForId (PlayerData.CarSelected);
 		CarToControl.PaintMat.SetColor ("_Color", CarData.GetDataForID (PlayerData.CarSelected).GetColor ());
 		CarToControl.PaintMat.SetColor ("_Color2", CarData.GetDataForID (PlayerData.CarSelected).GetColor ());
-		CarLoader.Instance.LoadRoofDecal (CarToControl, CarData.GetDataForID (PlayerData.CarSelected).GetRoofDecal());
-		CarLoader.Instance.LoadBonnetDecal (CarToControl, CarData.GetDataForID (PlayerData.CarSelected).GetBonnetDecal ());
+		CarLoader.Instance.LoadRoofDecal (CarToControl as PlayerCar, CarData.GetDataForID (PlayerData.CarSelected).GetRoofDecal());
+		CarLoader.Instance.LoadBonnetDecal (CarToControl as PlayerCar, CarData.GetDataForID (PlayerData.CarSelected).GetBonnetDecal ());
 
 		if (glassSmashEffect != null) 
 		{
