@@ -118,6 +118,7 @@ public class MainMenu : MonoBehaviour, MenuInterface {
         // On the first play this starts a game instead of opening the colour picker.
         if (PlayerData.FirstTime) {
             PlayerData.FirstTime = false;
+            carSelect.NextOnClick();
             gameManager.StartNewGame();
         }
         else {

@@ -20,14 +20,14 @@ public class PlayerCarController : CarController
 	[SerializeField] private CameraFilterPack_Blur_Radial_Fast radialBlur;
 
 
-	private float minSpeedForNearMiss, distanceTravelledMod;
+	[SerializeField] private float minSpeedForNearMiss, distanceTravelledMod;
 
-	private int scorePerNearMiss;
+	[SerializeField] private int scorePerNearMiss;
 
 	//camera stuff
 	[SerializeField] private Camera cam;
 	private float FieldOfView;
-	private float StartFieldOfView;
+	[SerializeField] private float StartFieldOfView;
 	[SerializeField] private float BoostFieldOfView;
 	private float CurrentBoostFieldOfView;
 	[SerializeField] private float HighSpeedFieldOfView;
@@ -890,7 +890,7 @@ public class PlayerCarController : CarController
 	private int multiplier;
 
 	private float timeSinceMultiplier;
-	private float timeTillMultiplierReset;
+	[SerializeField] private float timeTillMultiplierReset;
 
 	private void RayCastNearbyCars()
 	{

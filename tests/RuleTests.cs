@@ -28,3 +28,73 @@ public class RuleTests
 		Assert.Equal(0, PlayerData.Coins);
 	}
 }
+
+public class CarDataRuleTests
+{
+	public CarDataRuleTests()
+	{
+		PlayerPrefs.UseFile(null);
+	}
+
+	[Fact]
+	public void UpgradesStopAtTheLastTier()
+	{
+		var car = CarData.GetDataForID(7);
+		Assert.True(car.UpgradeMaxSpeed());
+		Assert.True(car.UpgradeMaxSpeed());
+		Assert.True(car.UpgradeMaxSpeed());
+		Assert.False(car.UpgradeMaxSpeed());
+		Assert.Equal(3, car.GetMaxSpeedArrayPos());
+		Assert.Equal(car.MaxSpeedPercentages[3], car.GetMaxSpeedPercentage());
+	}
+
+	[Fact]
+	public void ALockedWheelDoesNotSelectTheCar()
+	{
+		PlayerData.CarSelected = 0;
+		var car = CarData.GetDataForID(7);
+		car.SetAsSelected(2);
+		Assert.Equal(0, PlayerData.CarSelected);
+		car.SetAsSelected(0);
+		Assert.Equal(7, PlayerData.CarSelected);
+	}
+}
+
+public class IAPPopupRuleTests
+{
+	static PopupPanel popup;
+
+	public IAPPopupRuleTests()
+	{
+		popup = popup ?? MakePopup();
+	}
+
+	static PopupPanel MakePopup()
+	{
+		var go = new GameObject("PopupPanel");
+		var p = go.AddComponent<PopupPanel>();
+		p.ModalPanelObject = new GameObject("Modal");
+		p.Title = p.ModalPanelObject.AddComponent<UnityEngine.UI.Text>();
+		p.Description = new GameObject("Description").AddComponent<UnityEngine.UI.Text>();
+		p.IconImage = new GameObject("Icon").AddComponent<UnityEngine.UI.Image>();
+		p.YesButton = new GameObject("Yes").AddComponent<UnityEngine.UI.Button>();
+		p.NoButton = new GameObject("No").AddComponent<UnityEngine.UI.Button>();
+		p.OKButton = new GameObject("OK").AddComponent<UnityEngine.UI.Button>();
+		typeof(PopupPanel).GetField("tweenScale", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.SetValue(p, go.AddComponent<TweenScale>());
+		return p;
+	}
+
+	[Theory]
+	[InlineData(30000, 0, 0, 10, "buy 60,000 coins for $4.99")]
+	[InlineData(2000000, 0, 0, 10, "buy 1,500,000 coins for $74.99")]
+	[InlineData(0, 100, 0, 10, "buy 150 gems for ")]
+	public void OffersTheSmallestPackThatCoversTheShortfall(int coinCost, int gemCost, int coins, int gems, string offer)
+	{
+		PlayerData.CoinsToSpend = coins;
+		PlayerData.GemsToSpend = gems;
+		IAPPopup.ShowPopup(coinCost, gemCost);
+		Assert.Contains(offer, popup.Description.text);
+		Assert.Equal("Can't Afford :'(", popup.Title.text);
+	}
+}

@@ -131,8 +131,9 @@ namespace UnityEngine
 
 		static bool Runs(MonoBehaviour mb) { return Live(mb) && mb.enabled && mb.go.activeInHierarchy; }
 
-		/// <summary>One frame: Start, triggers, Update, coroutines, LateUpdate, OnGUI, end of frame, destroys.</summary>
-		public static void Step(float deltaTime)
+		/// <summary>One frame: Start, triggers, the player's input (as the event system's Update handles it), Update,
+		/// coroutines, LateUpdate, OnGUI, end of frame, destroys.</summary>
+		public static void Step(float deltaTime, Action input = null)
 		{
 			Time.Advance(deltaTime);
 			phase = PhaseUpdate;
@@ -142,6 +143,7 @@ namespace UnityEngine
 				if (!mb.started && Runs(mb)) { mb.started = true; Message(mb, "Start", null); }
 			}
 			Physics.CheckTriggers(ref touching);
+			input?.Invoke();
 			foreach (var mb in behaviours.ToArray()) if (mb.started && Runs(mb)) Message(mb, "Update", null);
 			ResumeCoroutines(false);
 			foreach (var mb in behaviours.ToArray()) if (mb.started && Runs(mb)) Message(mb, "LateUpdate", null);

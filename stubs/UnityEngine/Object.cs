@@ -138,7 +138,7 @@ namespace UnityEngine
 			{
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral) continue;
+					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || f.IsLiteral) continue;
 					if (!IsEngineType(t) && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					if (!IsEngineType(t) && !Serializable(f.FieldType)) continue;
 					yield return f;
@@ -153,8 +153,8 @@ namespace UnityEngine
 			if (typeof(Object).IsAssignableFrom(t)) return true;
 			if (t.IsArray) return Serializable(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
-			if (t.IsValueType) return IsEngineType(t) || t.IsSerializable;
-			return t.IsSerializable && !t.IsAbstract && !t.IsInterface && !typeof(IEnumerable).IsAssignableFrom(t);
+			if (t.IsValueType) return IsEngineType(t) || (t.Attributes & TypeAttributes.Serializable) != 0;
+			return (t.Attributes & TypeAttributes.Serializable) != 0 && !t.IsAbstract && !t.IsInterface && !typeof(IEnumerable).IsAssignableFrom(t);
 		}
 
 		static void CopyFields(Component src, Component dst, Dictionary<object, object> map)

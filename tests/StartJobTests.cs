@@ -1,0 +1,78 @@
+using Xunit;
+
+/// <summary>Issue: the start. The host runs the game scene and the main menu works.</summary>
+public class StartJobTests
+{
+	[Fact]
+	public void LaunchShowsTheMainMenuWithBalancesAndCarAndSetsReminders()
+	{
+		string output = Host.Run("show", out string log);
+		string menu = Host.Shown(output, 0);
+		Assert.StartsWith("screen: MainMenu", menu);
+		Assert.Contains("coinText: 0\n", menu);
+		Assert.Contains("gemText: 10\n", menu);
+		Assert.Contains("car: Car1(Clone) wheels: Wheel1(Clone), Wheel1(Clone), Wheel1(Clone), Wheel1(Clone)", menu);
+		Assert.Contains("[phone] reminders cancelled\n[phone] reminder 0 in 24 h: Traffic Racing", output);
+		Assert.Contains("[phone] reminder 1 in 168 h: Traffic Racing", output);
+		Assert.Contains("[houseads] ads requested", output);
+		Assert.Contains("[store] prices requested", output);
+		Assert.Contains("[analytics] page MainMenu", log);
+	}
+
+	[Fact]
+	public void FirstPlayStartsARaceAndLaterPlaysOpenTheModeSelect()
+	{
+		string prefs = Host.NewPrefs();
+		string output = Host.Run("tap MainMenu.StartGameOnClick\nframes 10\nshow\ntap PlayerCarController.Accelerate\nwait 2\nshow", prefs);
+		string first = Host.Shown(output, 0), later = Host.Shown(output, 1);
+		Assert.StartsWith("screen: InGameUI", first);
+		Assert.NotEqual(Line(first, "SpeedoText"), Line(later, "SpeedoText"));
+		Assert.NotEqual(Line(first, "DistanceText"), Line(later, "DistanceText"));
+		Assert.EndsWith(" miles", Line(later, "DistanceText"));
+
+		Assert.StartsWith("screen: ModeSelect", Host.Shown(Host.Run("tap MainMenu.StartGameOnClick\nshow", prefs), 0));
+	}
+
+	[Fact]
+	public void CarColourStartsAFirstRaceThenOpensTheGarage()
+	{
+		string prefs = Host.NewPrefs();
+		Assert.StartsWith("screen: InGameUI", Host.Shown(Host.Run("tap MainMenu.CarColourOnClick\nshow", prefs), 0));
+		Assert.StartsWith("screen: CarColourPicker", Host.Shown(Host.Run("tap MainMenu.CarColourOnClick\nshow", prefs), 0));
+	}
+
+	[Fact]
+	public void DailyBonusIsCollectedOnceAndProgressIsKept()
+	{
+		string prefs = Host.NewPrefs();
+		Host.Run("tap MainMenu.StartGameOnClick", prefs);
+		string output = Host.Run("show\ntap DailyRewardsMenu.Collect 0\nshow\ntap DailyRewardsMenu.CloseButtonOnClick\nwait 1\nshow", prefs);
+		string bonus = Host.Shown(output, 0), collected = Host.Shown(output, 1), menu = Host.Shown(output, 2);
+		Assert.StartsWith("screen: DailyBonus", bonus);
+		Assert.Contains("[Collect 0]", bonus);
+		Assert.Matches(@"TimeLeft: \d\d:\d\d:\d\d", bonus);
+		Assert.DoesNotContain("[Collect 0]", collected);
+		Assert.Contains("Collected", collected);
+		Assert.StartsWith("screen: MainMenu", menu);
+		Assert.Contains("gemText: 11\n", menu);
+
+		string again = Host.Shown(Host.Run("show\ntap MainMenu.StartGameOnClick\nshow", prefs), 0);
+		Assert.StartsWith("screen: MainMenu", again);
+		Assert.Contains("gemText: 11\n", again);
+	}
+
+	[Fact]
+	public void EscapeQuitsAndTheLoadingOverlayGoesAfterItsTime()
+	{
+		string output = Host.Run("show\nwait 2.5\nshow\nkey Escape\nshow");
+		Assert.Contains("overlay: LoadingOverlay\nscreen: MainMenu", output);
+		Assert.DoesNotContain("overlay", output.Substring(output.IndexOf("screen: MainMenu") + 10));
+		Assert.EndsWith("[phone] quit\n", output);
+	}
+
+	static string Line(string shown, string name)
+	{
+		foreach (var l in shown.Split('\n')) if (l.Trim().StartsWith(name + ": ")) return l.Trim().Substring(name.Length + 2);
+		return null;
+	}
+}
