@@ -130,8 +130,26 @@ static class Program
 		var top = (MonoBehaviour)stack.Peek();
 		Console.Out.WriteLine("screen: " + top.name);
 		Print(top.gameObject, "  ");
+		if (top is InGameUI) PrintRace();
 		PrintPopup(PopupPanel.Instance, "popup");
 		PrintPopup(PopupPanelScaleCanvas.Instance, "popup");
+	}
+
+	/// <summary>The race the in-game screen shows: the car, the road pieces out and the traffic, from the game's own lists.</summary>
+	static void PrintRace()
+	{
+		var car = PlayerCarController.Instance.CarToControl;
+		Console.Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "race: car x {0:0.0} z {1:0.0} speed {2:0.00}{3}", car.CarBody.position.x,
+			car.CarBody.position.z, car.ForwardSpeed, PlayerCarController.Instance.CarCrashed ? " crashed" : ""));
+		var pieces = RoadSpawnManager.Instance.roadPieceDict.Values.SelectMany(pool => Kit.Get<ObjectPool<RoadPiece>>(pool, "roadPool").ActiveList)
+			.Select(r => r.RoadObject.transform.position.z).OrderBy(z => z);
+		Console.Out.WriteLine("road: " + string.Join(" ", pieces.Select(z => z.ToString("0", CultureInfo.InvariantCulture))));
+		var spawner = UnityEngine.Object.FindObjectOfType<AICarSpawner>();
+		foreach (var list in new[] { spawner.ActiveCarListSameWay, spawner.ActiveCarListOncoming })
+		{
+			Console.Out.WriteLine((list == spawner.ActiveCarListSameWay ? "traffic: " : "oncoming: ") + string.Join(", ", list.Select(a => string.Format(CultureInfo.InvariantCulture,
+				"{0} x {1:0.0} z {2:0} speed {3:0.00}", a.name, a.CarBody.position.x, a.CarBody.position.z, a.ForwardSpeed))));
+		}
 	}
 
 	static void PrintPopup(MonoBehaviour popup, string label)
