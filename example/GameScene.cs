@@ -20,8 +20,8 @@ static class GameScene
 		public static readonly Color[] Swatches = { Color.black, Color.white, Color.red, Color.blue, Color.green, Color.yellow, Color.cyan, Color.white };
 		// Time-of-day unlocks per area (Grass, Desert, City, Snow): day, afternoon, night.
 		public static readonly bool[][] AlwaysUnlocked = { new[] { true, true, true, true }, new[] { true, false, false, false }, new[] { false, false, false, false } };
-		public static readonly int[][] AreaCoins = { new[] { 0, 0, 0, 0 }, new[] { 0, 5000, 10000, 15000 }, new[] { 2000, 10000, 20000, 30000 } };
-		public static readonly int[][] AreaGems = { new[] { 0, 0, 0, 0 }, new[] { 0, 1, 2, 3 }, new[] { 0, 2, 4, 6 } };
+		public static readonly int[][] AreaCoins = { new[] { 0, 0, 0, 0 }, new[] { 0, 5000, 10000, 15000 }, new[] { 100, 10000, 20000, 30000 } };
+		public static readonly int[][] AreaGems = { new[] { 0, 0, 0, 0 }, new[] { 0, 1, 2, 3 }, new[] { 1, 2, 4, 6 } };
 		public const float CarMinSpeed = 0.5f, CarStartSpeed = 0.6f, CarDecelleration = 0.05f;
 		// Distance is z over this (units per mile at 60 units a second for 100 mph); near misses score above 60 mph.
 		public const float UnitsPerMile = 2160f, NearMissMinSpeed = 0.6f, ComboResetSeconds = 3f;
@@ -60,8 +60,8 @@ static class GameScene
 		music.AddComponent<AudioSource>().loop = true;
 		var audio = Add<GameAudioController>("GameAudioController");
 		audio.MusicCamera = music.GetComponent<Camera>();
-		audio.CarCrash = new[] { new AudioClip { name = "Crash1" }, new AudioClip { name = "Crash2" } };
-		audio.CarBump = new[] { new AudioClip { name = "Bump1" } };
+		audio.CarCrash = new[] { new AudioClip { name = "Crash1", length = 1f }, new AudioClip { name = "Crash2", length = 1f } };
+		audio.CarBump = new[] { new AudioClip { name = "Bump1", length = 1f } };
 		var audioManager = Add<AudioManager>("AudioManager");
 		audioManager.gameObject.AddComponent<AudioSource>();
 		Set(audioManager, "AudioCam", music.GetComponent<Camera>());

@@ -131,6 +131,8 @@ static class Program
 		Console.Out.WriteLine("screen: " + top.name);
 		Print(top.gameObject, "  ");
 		if (top is InGameUI) PrintRace();
+		var sounds = UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && !a.mute && a.volume > 0).Select(a => a.clip.name);
+		Console.Out.WriteLine("sounds: " + string.Join(", ", sounds));
 		PrintPopup(PopupPanel.Instance, "popup");
 		PrintPopup(PopupPanelScaleCanvas.Instance, "popup");
 	}
@@ -139,8 +141,9 @@ static class Program
 	static void PrintRace()
 	{
 		var car = PlayerCarController.Instance.CarToControl;
-		Console.Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "race: car x {0:0.0} z {1:0.0} speed {2:0.00}{3}", car.CarBody.position.x,
-			car.CarBody.position.z, car.ForwardSpeed, PlayerCarController.Instance.CarCrashed ? " crashed" : ""));
+		Console.Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "race: car x {0:0.0} z {1:0.0} speed {2:0.00}{3}{4}{5}", car.CarBody.position.x,
+			car.CarBody.position.z, car.ForwardSpeed, PlayerCarController.Instance.CarCrashed ? " crashed" : "",
+			((PlayerCar)car).Boosting ? " boosting" : "", car.Lights.activeSelf ? " lights on" : ""));
 		var pieces = RoadSpawnManager.Instance.roadPieceDict.Values.SelectMany(pool => Kit.Get<ObjectPool<RoadPiece>>(pool, "roadPool").ActiveList)
 			.Select(r => r.RoadObject.transform.position.z).OrderBy(z => z);
 		Console.Out.WriteLine("road: " + string.Join(" ", pieces.Select(z => z.ToString("0", CultureInfo.InvariantCulture))));

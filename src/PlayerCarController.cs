@@ -887,7 +887,7 @@ public class PlayerCarController : CarController
 	private float highSpeedTimer;
 
 	private int checkAmount;
-	private int multiplier;
+	private int multiplier = 1;
 
 	private float timeSinceMultiplier;
 	[SerializeField] private float timeTillMultiplierReset;

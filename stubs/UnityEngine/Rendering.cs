@@ -203,10 +203,12 @@ namespace UnityEngine
 		public bool mute;
 		public bool playOnAwake = true;
 		[NonSerialized] bool playing;
-		public bool isPlaying { get { return playing; } }
+		[NonSerialized] float startedAt;
+		/// <summary>A clip that does not loop stops after its length, as it would on the phone.</summary>
+		public bool isPlaying { get { return playing && clip != null && (loop || Time.time - startedAt < clip.length); } }
 		/// <summary>The last clip played once over the current one.</summary>
 		public AudioClip lastOneShot { get; private set; }
-		public void Play() { playing = clip != null; }
+		public void Play() { playing = clip != null; startedAt = Time.time; }
 		public void Stop() { playing = false; }
 		public void Pause() { playing = false; }
 		public void UnPause() { playing = clip != null; }
