@@ -20,7 +20,7 @@ static class GameScene
 		public static readonly Color[] Swatches = { Color.black, Color.white, Color.red, Color.blue, Color.green, Color.yellow, Color.cyan, Color.white };
 		// Time-of-day unlocks per area (Grass, Desert, City, Snow): day, afternoon, night.
 		public static readonly bool[][] AlwaysUnlocked = { new[] { true, true, true, true }, new[] { true, false, false, false }, new[] { false, false, false, false } };
-		public static readonly int[][] AreaCoins = { new[] { 0, 0, 0, 0 }, new[] { 0, 5000, 10000, 15000 }, new[] { 100, 10000, 20000, 30000 } };
+		public static readonly int[][] AreaCoins = { new[] { 0, 0, 0, 0 }, new[] { 0, 5000, 10000, 15000 }, new[] { 20, 10000, 20000, 30000 } };
 		public static readonly int[][] AreaGems = { new[] { 0, 0, 0, 0 }, new[] { 0, 1, 2, 3 }, new[] { 1, 2, 4, 6 } };
 		public const float CarMinSpeed = 0.5f, CarStartSpeed = 0.6f, CarDecelleration = 0.05f;
 		// Distance is z over this (units per mile at 60 units a second for 100 mph); near misses score above 60 mph.
@@ -274,6 +274,12 @@ static class GameScene
 			m.UI_Element = m.text.rectTransform;
 		}
 		ui.multiplierController.CanvasToEdit = Add<Canvas>("Canvas", t);
+		ui.multiplierController.oncomingText = new MultiplierTextController.OncomingText();
+		ui.multiplierController.oncomingText.TextPanel = Add<RectTransform>("OncomingPanel", t);
+		ui.multiplierController.oncomingText.text = Add<Text>("OncomingText", ui.multiplierController.oncomingText.TextPanel, false);
+		ui.multiplierController.highSpeedText = new MultiplierTextController.HighSpeedText();
+		ui.multiplierController.highSpeedText.TextPanel = Add<RectTransform>("HighSpeedPanel", t);
+		ui.multiplierController.highSpeedText.text = Add<Text>("HighSpeedText", ui.multiplierController.highSpeedText.TextPanel, false);
 		var tutorial = Add<TutorialPopup>("Tutorials", t);
 		string[] hints = { "One", "Two", "Three", "Four", "Five" };
 		foreach (var h in hints)

@@ -66,7 +66,8 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
-			if (EngineLoop.NeedsRect(type) && !(trans is RectTransform)) ReplaceTransform(new RectTransform());
+			if ((type == typeof(RectTransform) || EngineLoop.NeedsRect(type)) && !(trans is RectTransform)) ReplaceTransform(new RectTransform());
+			if (typeof(Transform).IsAssignableFrom(type)) return trans;
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
 				foreach (var rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
