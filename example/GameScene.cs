@@ -88,7 +88,7 @@ static class GameScene
 		player.camControl = camControl;
 		Set(player, "cam", cam);
 		Set(player, "radialBlur", radialBlur);
-		Set(player, "timeTillNOSFull", 10f);
+		Set(player, "timeTillNOSFull", 5f);
 		Set(player, "BoostFieldOfView", 80f);
 		Set(player, "HighSpeedFieldOfView", 75f);
 		Set(player, "StartFieldOfView", 60f);
@@ -142,7 +142,7 @@ static class GameScene
 			var body = Obj("Body", car.transform);
 			var pc = car.AddComponent<PlayerCar>();
 			var box = car.AddComponent<BoxCollider>();
-			box.size = new Vector3(2, 1.4f, 4.4f);
+			box.size = new Vector3(1.8f, 1.4f, 4.4f);
 			box.isTrigger = true;
 			car.AddComponent<Rigidbody>();
 			pc.CarBody = car.transform;
@@ -177,7 +177,7 @@ static class GameScene
 			var ai = car.AddComponent<AICar>();
 			car.AddComponent<CarController>().CarToControl = ai;
 			var box = car.AddComponent<BoxCollider>();
-			box.size = i == 0 ? new Vector3(2, 1.4f, 4.4f) : new Vector3(2.4f, 2.6f, 8f);
+			box.size = i == 0 ? new Vector3(2, 1.4f, 4.4f) : new Vector3(2.1f, 2.6f, 8f);
 			box.isTrigger = true;
 			car.AddComponent<Rigidbody>();
 			ai.CarBody = car.transform;

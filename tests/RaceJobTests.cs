@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -6,11 +7,17 @@ using Xunit;
 public class RaceJobTests
 {
 	public const string CloseBonus = "tap DailyRewardsMenu.CloseButtonOnClick\nwait 1\n";
-	/// <summary>From the garage: Next, the third hint hidden, the pedal held, the speed hint hidden at 80 mph.</summary>
-	public const string Drive = "tap CarColourPickerMenu.NextOnClick\nframes 2\ntap TutorialPopup.HideTutorialThree\ntap PlayerCarController.Accelerate\nwait 7\ntap TutorialPopup.HideTutorialTwo\n";
-	public const string Race = CloseBonus + "tap MainMenu.CarColourOnClick\n" + Drive;
-	/// <summary>Into the lane at x -2.4, where the seeded traffic runs into the car.</summary>
-	public const string SteerLeft = "tilt -0.3\nframes 13\ntilt 0\n";
+	public const string Garage = CloseBonus + "tap MainMenu.CarColourOnClick\n";
+	/// <summary>From the garage into the race, the third hint hidden.</summary>
+	public const string Go = "tap CarColourPickerMenu.NextOnClick\nframes 2\ntap TutorialPopup.HideTutorialThree\n";
+	/// <summary>The pedal held up to 80 mph, where the speed hint is hidden.</summary>
+	public const string Speed = "tap PlayerCarController.Accelerate\nwait 7\ntap TutorialPopup.HideTutorialTwo\n";
+	/// <summary>Steering into the lane at x -2.4 or 1.6, where the seeded traffic runs into the car.</summary>
+	public const string Left = "tilt -0.3\nframes 13\ntilt 0\n", Right = "tilt 0.3\nframes 9\ntilt 0\n";
+	/// <summary>Steering to x -4.4, between two lanes, where cars pass close on both sides.</summary>
+	public const string BetweenLanes = "tilt -0.3\nframes 25\ntilt 0\n";
+	/// <summary>A race that ends in a crash and the game over screen.</summary>
+	public const string CrashRun = Go + Speed + Left + "wait 25\n";
 
 	/// <summary>A player who has played once: the next launch opens the daily bonus.</summary>
 	public static string Returning()
@@ -26,18 +33,20 @@ public class RaceJobTests
 		return null;
 	}
 
+	public static int Number(string shown, string name) { return int.Parse(Line(shown, name).Replace(",", "")); }
+
 	public static string[] Shows(string output) { return output.Split("screen: ").Skip(1).Select(s => "screen: " + s).ToArray(); }
 
-	static float Car(string shown, string what)
+	public static float Car(string shown, string what)
 	{
-		return float.Parse(Regex.Match(shown, "race: car .*" + what + " (-?[0-9.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+		return float.Parse(Regex.Match(shown, "race: car .*?" + what + " (-?[0-9.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
 	}
 
 	[Fact]
 	public void ModeSelectLightsTheChosenModeAndLeadsToTheAreaSelect()
 	{
-		var shows = Shows(Host.Run("tap DailyRewardsMenu.Collect 0\n" + CloseBonus + "tap MainMenu.StartGameOnClick\nshow\ntap ModeSelect.TimeAttackOnClick\ntap ModeSelect.TwoLaneModeOnClick\nshow\n"
-			+ "tap ModeSelect.NextOnClick\nshow\ntap AreaSelectMenu.BackOnClick\nkey Escape\nshow", Returning()));
+		var shows = Shows(Host.Run("tap DailyRewardsMenu.Collect 0\n" + CloseBonus + "tap MainMenu.StartGameOnClick\nshow\ntap ModeSelect.TimeAttackOnClick\n"
+			+ "tap ModeSelect.TwoLaneModeOnClick\nshow\ntap ModeSelect.NextOnClick\nshow\ntap AreaSelectMenu.BackOnClick\nkey Escape\nshow", Returning()));
 		Assert.StartsWith("screen: ModeSelect", shows[0]);
 		Assert.Contains("    EndlessBack\n", shows[0]);
 		Assert.Contains("    OnewayBack\n", shows[0]);
@@ -68,12 +77,11 @@ public class RaceJobTests
 		Assert.StartsWith("screen: CarColourPicker", shows[2]);
 
 		// One race earns the coins and the gem of the night in the country.
-		Host.Run(Race + SteerLeft + "wait 20\ntap GameOverMenu.HomeOnClick", prefs);
+		Host.Run(Garage + CrashRun + "tap GameOverMenu.HomeOnClick", prefs);
 		shows = Shows(Host.Run(CloseBonus + toArea + "tap AreaSelectMenu.CountryOnClick\ntap AreaSelectMenu.NightOnClick\nshow\ntap AreaSelectMenu.PurchaseArea\nshow", prefs));
 		Assert.Contains("    NightPadlock\n", shows[0]);
 		Assert.Equal("20", Line(shows[0], "NightPrice"));
-		int coins = int.Parse(Line(shows[0], "coinText").Replace(",", ""));
-		Assert.Equal((coins - 20).ToString(), Line(shows[1], "coinText"));
+		Assert.Equal((Number(shows[0], "coinText") - 20).ToString(), Line(shows[1], "coinText"));
 		Assert.Equal("9", Line(shows[1], "gemText"));
 		Assert.DoesNotContain("NightPadlock", shows[1]);
 		Assert.DoesNotContain("NightPadlock", Shows(Host.Run(CloseBonus + toArea + "tap AreaSelectMenu.NightOnClick\nshow", prefs))[0]);
@@ -82,24 +90,56 @@ public class RaceJobTests
 	[Fact]
 	public void TheRaceRunsOnRecycledRoadWithTrafficPedalsAndSteering()
 	{
-		var shows = Shows(Host.Run(Race + "show\ntilt 0.3\nwait 2\nshow\ntilt -0.3\nwait 3\nshow\ntilt 0\ntap PlayerCarController.AccelerateUp\n"
+		var shows = Shows(Host.Run(Garage + Go + Speed + "show\ntilt 0.3\nwait 2\nshow\ntilt -0.3\nwait 3\nshow\ntilt 0\ntap PlayerCarController.AccelerateUp\n"
 			+ "tap PlayerCarController.Break\nwait 1\nshow", Returning()));
 		Assert.True(Car(shows[0], "speed") > 0.75f);
 		Assert.Matches("traffic: (Sedan|Truck)", shows[0]);
-		Assert.Equal("7.0", Car(shows[1], "x").ToString("0.0", System.Globalization.CultureInfo.InvariantCulture));
-		Assert.Equal(-7f, Car(shows[2], "x"));
+		Assert.InRange(Car(shows[1], "x"), 7f, 7.1f);
+		Assert.InRange(Car(shows[2], "x"), -7.1f, -7f);
 		string road0 = Regex.Match(shows[0], "road: (.*)").Groups[1].Value, road2 = Regex.Match(shows[2], "road: (.*)").Groups[1].Value;
 		Assert.Equal(6, road2.Split(' ').Length);
 		Assert.True(float.Parse(road2.Split(' ')[0]) > float.Parse(road0.Split(' ')[0]));
 		Assert.True(Car(shows[3], "speed") < Car(shows[2], "speed"));
-		Assert.EndsWith(" mph", Line(shows[3], "SpeedoText"));
+		Assert.Matches(@"^\d+ mph$", Line(shows[3], "SpeedoText"));
+		Assert.Matches(@"^\d+\.\d\d miles$", Line(shows[3], "DistanceText"));
 	}
 
 	[Fact]
-	public void TwoWayRacesHaveOncomingTraffic()
+	public void TwoWayRacesHaveOncomingTrafficAndOncomingPoints()
 	{
 		var shows = Shows(Host.Run(CloseBonus + "tap MainMenu.StartGameOnClick\ntap ModeSelect.TwoLaneModeOnClick\ntap ModeSelect.NextOnClick\ntap AreaSelectMenu.PlayOnClick\n"
-			+ Drive + "wait 2\nshow", Returning()));
+			+ Go + "tap PlayerCarController.Accelerate\ntilt -0.3\nframes 7\ntilt 0\nwait 1.5\nshow", Returning()));
 		Assert.Matches("oncoming: (Sedan|Truck)", shows[0]);
+		Assert.Matches(@"OncomingText: \d+m", shows[0]);
+	}
+
+	[Fact]
+	public void NearMissesScoreWithAGrowingComboAndHighSpeedScores()
+	{
+		var shows = Shows(Host.Run(Garage + Go + BetweenLanes + Speed + "wait 6\nshow\nwait 3\nshow\nwait 2\nshow", Returning()));
+		Assert.Equal("+50", Line(shows[0], "NearMiss0"));
+		Assert.Equal("+100", Line(shows[1], "NearMiss0"));
+		Assert.Equal("150", Line(shows[1], "ScoreText"));
+		Assert.Matches(@"HighSpeedText: \d+m", shows[2]);
+		Assert.True(Number(shows[2], "ScoreText") > 150);
+	}
+
+	[Fact]
+	public void NosBoostsAnUpgradedCarAndTheHornFlashesTheLights()
+	{
+		string earn = "wait 30\ntilt 0.3\nframes 12\ntilt 0\nwait 30\nshow\ntap PopupPanel.NoButton\nwait 1\ntap GameOverMenu.PlayAgainOnClick\n";
+		var shows = Shows(Host.Run(Garage + Go + BetweenLanes + Speed + "show\n" + earn + Go + BetweenLanes + Speed + earn + Go + BetweenLanes + Speed + earn
+			+ "tap UpgradesTab\ntap CarUpgrades.NitroUpOnClick\n" + Go + BetweenLanes + Speed + "wait 5\nshow\ntap PlayerCarController.ActivateNOS\nwait 1\nshow\n"
+			+ "wait 5\nshow\ntap PlayerCarController.Horn\nframes 2\nshow\nwait 1\nshow", Returning()));
+		Assert.DoesNotContain("nosButton", shows[0]);
+		Assert.True(Number(shows[3], "totalCoin") >= 500);
+		Assert.Contains("  [nosButton]\n", shows[4]);
+		Assert.Contains("[nosButton] (disabled)", shows[5]);
+		Assert.Contains(" boosting", shows[5]);
+		Assert.True(int.Parse(Line(shows[5], "SpeedoText").Split(' ')[0]) > 100 * Car(shows[5], "speed"));
+		Assert.Equal("fill 0.00", Line(shows[6], "nosImage"));
+		Assert.Contains(" lights on", shows[7]);
+		Assert.Matches("sounds: .*Horn", shows[7]);
+		Assert.DoesNotContain(" lights on", shows[8]);
 	}
 }

@@ -66,7 +66,8 @@ namespace UnityEngine.UI
 		public enum Type { Simple, Sliced, Tiled, Filled }
 		public Sprite sprite;
 		public Type type;
-		public float fillAmount = 1f;
+		[SerializeField] float m_FillAmount = 1f;
+		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 		public bool preserveAspect;
 	}
 
