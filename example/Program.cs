@@ -188,13 +188,14 @@ static class Program
 		var toggle = c.GetComponent<Toggle>();
 		if (toggle != null) return (toggle.isOn ? "[x] " : "[ ] ") + c.name;
 		var button = c.GetComponent<Button>();
-		if (button != null) return "[" + c.name + "]" + (button.interactable ? "" : " (disabled)");
+		var raw = c.GetComponent<RawImage>();
+		string shows = raw == null ? "" : " shows " + (raw.texture == null ? "nothing" : raw.texture.name);
+		if (button != null) return "[" + c.name + "]" + (button.interactable ? "" : " (disabled)") + shows;
 		var slider = c.GetComponent<Slider>();
 		if (slider != null) return c.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture);
 		var image = c.GetComponent<Image>();
 		if (image != null) return c.name + ": fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture);
-		var raw = c.GetComponent<RawImage>();
-		if (raw != null) return c.name + ": shows " + (raw.texture == null ? "nothing" : raw.texture.name);
+		if (raw != null) return c.name + ":" + shows;
 		return c.name;
 	}
 }

@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -141,5 +142,110 @@ public class RaceJobTests
 		Assert.Contains(" lights on", shows[7]);
 		Assert.Matches("sounds: .*Horn", shows[7]);
 		Assert.DoesNotContain(" lights on", shows[8]);
+	}
+}
+
+public class RaceEndJobTests
+{
+	const string Garage = RaceJobTests.Garage, Go = RaceJobTests.Go, Speed = RaceJobTests.Speed, Left = RaceJobTests.Left, Right = RaceJobTests.Right;
+
+	static string Line(string shown, string name) { return RaceJobTests.Line(shown, name); }
+	static string[] Shows(string output) { return RaceJobTests.Shows(output); }
+
+	[Fact]
+	public void TheHintsShowOnceAndTheSpeedHintPausesTheRace()
+	{
+		string prefs = Host.NewPrefs();
+		var shows = Shows(Host.Run("tap MainMenu.StartGameOnClick\nframes 10\nshow\nwait 10\nshow\nwait 2\nshow\ntap TutorialPopup.HideTutorialThree\n"
+			+ "tap PlayerCarController.Accelerate\nwait 8\nshow\nwait 2\nshow\ntap TutorialPopup.HideTutorialTwo\nwait 1\nshow", prefs));
+		Assert.Contains("    TutorialOne\n", shows[0]);
+		Assert.DoesNotContain("TutorialOne", shows[1]);
+		Assert.Contains("    TutorialThree\n", shows[1]);
+		Assert.Equal(Line(shows[1], "DistanceText"), Line(shows[2], "DistanceText"));
+		Assert.Contains("    TutorialTwo\n", shows[3]);
+		Assert.Equal(Line(shows[3], "DistanceText"), Line(shows[4], "DistanceText"));
+		Assert.DoesNotContain("Tutorial", shows[5].Replace("Tutorials", ""));
+		Assert.NotEqual(Line(shows[4], "DistanceText"), Line(shows[5], "DistanceText"));
+
+		string again = Shows(Host.Run(Garage + "tap CarColourPickerMenu.NextOnClick\nwait 12\nshow", prefs))[0];
+		Assert.DoesNotContain("Tutorial", again.Replace("Tutorials", ""));
+	}
+
+	[Fact]
+	public void ACrashIsSavedWithDoublingGemsUntilTheyRunOut()
+	{
+		var shows = Shows(Host.Run(Garage + Go + Speed + Left + "wait 6\nshow\ntap CrashPopup.ButtonSaveMeOnClick\nwait 1\nshow\n" + Right
+			+ "wait 9\nshow\ntap CrashPopup.ButtonSaveMeOnClick\nwait 1\n" + Left + "wait 4\nshow\ntap CrashPopup.ButtonSaveMeOnClick\nwait 1\n" + Right
+			+ "wait 8\nshow\ntap CrashPopup.ButtonSaveMeOnClick\nshow\nwait 2\nshow\ntap PopupPanel.OKButton\nwait 7\nshow", RaceJobTests.Returning()));
+		Assert.StartsWith("screen: CrashPopup", shows[0]);
+		Assert.Contains("    crashText\n", shows[0]);
+		Assert.Equal("1", Line(shows[0], "GemCost"));
+		Assert.StartsWith("screen: InGameUI", shows[1]);
+		Assert.DoesNotContain("crashed", shows[1]);
+		Assert.Equal("2", Line(shows[2], "GemCost"));
+		Assert.Equal("4", Line(shows[3], "GemCost"));
+		Assert.Equal("8", Line(shows[4], "GemCost"));
+		Assert.Contains("popup: Can't Afford :'( | You need 5 more gems to buy this, would you like to buy 25 gems for $3.99", shows[5]);
+		Assert.Equal(Line(shows[5], "CrashBar"), Line(shows[6], "CrashBar"));
+		Assert.StartsWith("screen: GameOver", shows[7]);
+		Assert.Equal("3", Line(shows[7], "totalGem"));
+	}
+
+	[Fact]
+	public void GameOverAddsTheCoinsOnceAndSavesTheHighScore()
+	{
+		string prefs = RaceJobTests.Returning();
+		var shows = Shows(Host.Run("tap DailyRewardsMenu.Collect 0\n" + Garage + Go + Speed + Left + "wait 6\nshow\nwait 0.5\nshow\ntap CrashPopup.SpeedUp\nwait 0.5\nshow\n"
+			+ "wait 1.5\nshow\nwait 5\nshow\ntap GameOverMenu.IAPOnClick\nshow\ntap InappMenu.BackOnClick\ntap GameOverMenu.GarageOnClick\nshow\n"
+			+ "tap CarColourPickerMenu.BackOnClick\ntap MainMenu.StartGameOnClick\nshow", prefs));
+		float bar0 = float.Parse(Line(shows[0], "CrashBar").Substring(5)), bar1 = float.Parse(Line(shows[1], "CrashBar").Substring(5)),
+			bar2 = float.Parse(Line(shows[2], "CrashBar").Substring(5));
+		Assert.True(bar1 < bar0 && bar1 - bar2 > 2 * (bar0 - bar1));
+		Assert.StartsWith("screen: GameOver", shows[3]);
+		string over = shows[4];
+		int total = int.Parse(Line(over, "TotalAmount").Replace(",", ""));
+		Assert.True(total > 0);
+		Assert.True(int.Parse(Line(shows[3], "TotalAmount").Replace(",", "")) < total);
+		Assert.Equal(total, int.Parse(Line(over, "NearMissAmount")) + int.Parse(Line(over, "HighSpeedAmount")) + int.Parse(Line(over, "OncomingAmount"))
+			+ int.Parse(Line(over, "TotalDistanceAmount")));
+		Assert.Equal(total.ToString("N0"), Line(over, "totalCoin"));
+		Assert.Equal("$10.99", Line(over, "car14Price"));
+		Assert.Equal("$21.99", Line(over, "car19Price"));
+		Assert.Equal("$25.99", Line(over, "car21Price"));
+		Assert.StartsWith("screen: IAPSCREEN", shows[5]);
+		Assert.StartsWith("screen: CarColourPicker", shows[6]);
+		Assert.StartsWith("screen: ModeSelect", shows[7]);
+		Assert.Equal(Line(over, "ScoreAmount"), Line(shows[7], "endlessHighScore"));
+		Assert.Equal(total.ToString("N0"), Line(shows[7], "coinText"));
+
+		string menu = Shows(Host.Run("show", prefs))[0];
+		Assert.Equal(total.ToString("N0"), Line(menu, "coinText"));
+		Assert.Equal("11", Line(menu, "gemText"));
+	}
+
+	[Fact]
+	public void EverySecondGameRunsTheInterstitialTurn()
+	{
+		string game = Go + Speed + Left + "wait 25\nshow\n";
+		string output = Host.Run(RaceJobTests.Garage + game + "tap GameOverMenu.PlayAgainOnClick\n" + game + "tap PopupPanel.YesButton\nwait 1\n"
+			+ string.Concat(Enumerable.Repeat("tap GameOverMenu.PlayAgainOnClick\n" + game, 5)), RaceJobTests.Returning());
+		var shows = Shows(output);
+		Assert.DoesNotContain("popup:", shows[0]);
+		Assert.Contains("popup: RATE US", shows[1]);
+		Assert.Contains("[phone] open market://details?id=com.torriro.trafficracing", output);
+		Assert.Equal(2, Regex.Matches(output, @"\[admob\] interstitial requested").Count);
+		Assert.StartsWith("screen: HouseAd", shows[6]);
+		Assert.Contains("[AdRenderer] shows house ad Interstitial", shows[6]);
+		Assert.DoesNotContain("HouseAd", string.Concat(shows.Take(6)));
+	}
+
+	[Fact]
+	public void LikeButtonsOpenTheirPagesWithoutGems()
+	{
+		string output = Host.Run(Garage + Go + Speed + Left + "wait 25\ntap GameOverMenu.LikeFacebookOnClick\ntap GameOverMenu.LikeTwitterOnClick\nshow", RaceJobTests.Returning());
+		Assert.Contains("[phone] open https://www.facebook.com/BikeBlast", output);
+		Assert.Contains("[phone] open https://twitter.com/intent/tweet?", output);
+		Assert.Equal("10", Line(Shows(output)[0], "totalGem"));
+		Assert.DoesNotContain("popup:", Shows(output)[0]);
 	}
 }
