@@ -274,6 +274,14 @@ static class GameScene
 			m.UI_Element = m.text.rectTransform;
 		}
 		ui.multiplierController.CanvasToEdit = Add<Canvas>("Canvas", t);
+		foreach (var field in new[] { "gemText", "timerText" })
+		{
+			var shown = new MultiplierTextController.ImageText();
+			shown.text = Add<Text>(field == "gemText" ? "GemUpText" : "TimeUpText", t, false);
+			shown.UI_Element = shown.text.rectTransform;
+			shown.GemImage = Add<Image>(field == "gemText" ? "GemUpImage" : "TimeUpImage", t, false);
+			Set(ui.multiplierController, field, shown);
+		}
 		ui.multiplierController.oncomingText = new MultiplierTextController.OncomingText();
 		ui.multiplierController.oncomingText.TextPanel = Add<RectTransform>("OncomingPanel", t);
 		ui.multiplierController.oncomingText.text = Add<Text>("OncomingText", ui.multiplierController.oncomingText.TextPanel, false);

@@ -147,6 +147,8 @@ static class Program
 		var pieces = RoadSpawnManager.Instance.roadPieceDict.Values.SelectMany(pool => Kit.Get<ObjectPool<RoadPiece>>(pool, "roadPool").ActiveList)
 			.Select(r => r.RoadObject.transform.position.z).OrderBy(z => z);
 		Console.Out.WriteLine("road: " + string.Join(" ", pieces.Select(z => z.ToString("0", CultureInfo.InvariantCulture))));
+		var gate = Kit.Get<GameObject>(UnityEngine.Object.FindObjectOfType<GateController>(), "currentGate");
+		if (gate.activeSelf) Console.Out.WriteLine("gate: z " + gate.transform.position.z.ToString("0", CultureInfo.InvariantCulture));
 		var spawner = UnityEngine.Object.FindObjectOfType<AICarSpawner>();
 		foreach (var list in new[] { spawner.ActiveCarListSameWay, spawner.ActiveCarListOncoming })
 		{
