@@ -120,6 +120,11 @@ static class Program
 		{
 			Console.Out.WriteLine("screen: AVTestSuite");
 			foreach (var d in GUILayout.Drawn) Console.Out.WriteLine("  " + d);
+			foreach (var ad in UnityEngine.Object.FindObjectsOfType<AVAdRenderer>())
+			{
+				var texture = ad.GetComponent<Renderer>()?.sharedMaterial?.mainTexture;
+				Console.Out.WriteLine("advert: " + ad.name + " shows " + (texture == null ? "nothing" : texture.name));
+			}
 			return;
 		}
 		var overlay = UnityEngine.Object.FindObjectOfType<FakeLoader>();

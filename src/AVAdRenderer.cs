@@ -71,7 +71,11 @@ public class AVAdRenderer : MonoBehaviour
 		
 		if(advert != null && advert.image != null)
 		{
-			image.texture = advert.image;
+			// Without a RawImage (the test suite's quad) the ad goes on the object's own renderer.
+			if (image != null)
+				image.texture = advert.image;
+			else
+				GetComponent<Renderer>().material.mainTexture = advert.image;
 		}
 	}
 	
