@@ -11,12 +11,12 @@ static class GameScene
 	static class Inspector
 	{
 		public const int Cars = 25, Wheels = 10, Colours = 8, Decals = 6;
-		public static readonly int[] WheelCoins = { 0, 1000, 2000, 4000, 10000, 25000, 50000, 75000, 0, 0 };
+		public static readonly int[] WheelCoins = { 0, 300, 600, 1000, 2000, 4000, 8000, 15000, 0, 0 };
 		public static readonly int[] WheelGems = { 0, 0, 0, 0, 0, 0, 0, 0, 50, 100 };
-		public static readonly int[] ColourCoins = { 0, 0, 0, 2000, 4000, 6000, 8000, 0 };
-		public static readonly int[] ColourGems = { 0, 0, 0, 0, 0, 0, 0, 20 };
-		public static readonly int[] DecalCoins = { 1000, 2000, 3000, 5000, 8000, 0 };
-		public static readonly int[] DecalGems = { 0, 0, 0, 0, 0, 10 };
+		public static readonly int[] ColourCoins = { 0, 0, 0, 200, 400, 600, 800, 500 };
+		public static readonly int[] ColourGems = { 0, 0, 0, 0, 0, 0, 0, 0 };
+		public static readonly int[] DecalCoins = { 250, 500, 1000, 2000, 4000, 0 };
+		public static readonly int[] DecalGems = { 0, 0, 0, 0, 0, 50 };
 		public static readonly Color[] Swatches = { Color.black, Color.white, Color.red, Color.blue, Color.green, Color.yellow, Color.cyan, Color.white };
 		// Time-of-day unlocks per area (Grass, Desert, City, Snow): day, afternoon, night.
 		public static readonly bool[][] AlwaysUnlocked = { new[] { true, true, true, true }, new[] { true, false, false, false }, new[] { false, false, false, false } };
@@ -456,6 +456,12 @@ static class GameScene
 		Set(pick, "plynth", Resources.Load("Garage/Plinth"));
 		Set(pick, "carPurchaseButton", Wire(Add<Button>("carPurchaseButton", p), pick, "UnlockCar").gameObject);
 		Set(pick, "carPurchaseText", Add<Text>("carPurchaseText", p));
+		foreach (var balance in new[] { "coinText", "gemText" })
+		{
+			var text = Add<Text>(balance, p);
+			Set(menu, balance, text);
+			Set(pick, balance, text);
+		}
 		Set(pick, "colorPurchaseButton", Wire(Add<Button>("colorPurchaseButton", menus[0]), pick, "PurchaseColor").gameObject);
 		Set(pick, "wheelPurchaseButton", Wire(Add<Button>("wheelPurchaseButton", menus[1]), pick, "PurchaseWheel").gameObject);
 		Set(pick, "decalPurchaseButton", Wire(Add<Button>("decalPurchaseButton", menus[2]), pick, "PurchaseRoofDecal").gameObject);

@@ -146,9 +146,9 @@ static class Program
 	static void PrintRace()
 	{
 		var car = PlayerCarController.Instance.CarToControl;
-		Console.Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "race: car x {0:0.0} z {1:0.0} speed {2:0.00}{3}{4}{5}", car.CarBody.position.x,
+		Console.Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "race: car {6} x {0:0.0} z {1:0.0} speed {2:0.00}{3}{4}{5}", car.CarBody.position.x,
 			car.CarBody.position.z, car.ForwardSpeed, PlayerCarController.Instance.CarCrashed ? " crashed" : "",
-			((PlayerCar)car).Boosting ? " boosting" : "", car.Lights.activeSelf ? " lights on" : ""));
+			((PlayerCar)car).Boosting ? " boosting" : "", car.Lights.activeSelf ? " lights on" : "", car.name));
 		var pieces = RoadSpawnManager.Instance.roadPieceDict.Values.SelectMany(pool => Kit.Get<ObjectPool<RoadPiece>>(pool, "roadPool").ActiveList)
 			.Select(r => r.RoadObject.transform.position.z).OrderBy(z => z);
 		Console.Out.WriteLine("road: " + string.Join(" ", pieces.Select(z => z.ToString("0", CultureInfo.InvariantCulture))));
@@ -178,8 +178,10 @@ static class Program
 			var car = c.GetComponent<PlayerCar>();
 			if (car != null)
 			{
+				var stand = c.transform.GetChild(0).Cast<Transform>().Where(t => t.gameObject.activeSelf && t.GetComponent<PlayerCar>() == null && t.childCount == 0 && t.name.EndsWith("(Clone)"));
 				Console.Out.WriteLine(indent + "car: " + c.name + " wheels: " + string.Join(", ", car.Wheels.Select(w => w == null ? "none" : w.name))
-					+ " paint: " + car.PaintMat.GetColor("_Color") + (car.RoofDecalParent.gameObject.activeSelf ? " roof decal: " + car.RoofDecalParent.sprite?.name : ""));
+					+ " paint: " + car.PaintMat.GetColor("_Color") + (car.RoofDecalParent.gameObject.activeSelf ? " roof decal: " + car.RoofDecalParent.builtSprite?.name : "")
+					+ (c.transform.GetChild(0).GetComponentsInChildren<PlayerCar>().Length > 0 ? " with mirror" : "") + string.Concat(stand.Select(t => " on " + t.name)));
 				continue;
 			}
 			string line = Describe(c);

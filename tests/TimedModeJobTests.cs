@@ -22,7 +22,7 @@ public class TimedModeJobTests
 		Assert.Contains("    TutorialFive\n", shows[0]);
 		Assert.Equal(Line(shows[0], "TimerText"), Line(shows[1], "TimerText"));
 		Assert.Equal("00:20", Line(shows[2], "TimerText"));
-		Assert.Contains("race: car x 0.0", shows[3]);
+		Assert.Contains("car Car1(Clone) x 0.0", shows[3]);
 		Assert.DoesNotContain("crashed", shows[3]);
 		Assert.Equal("+00:30", Line(shows[4], "TimeUpText"));
 		Assert.Equal("00:32", Line(shows[4], "TimerText"));

@@ -1,0 +1,106 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>Issue: the garage, its cars, colours, wheels, decals and upgrades.</summary>
+public class GarageJobTests
+{
+	static string richPrefs;
+
+	/// <summary>A fresh copy of the progress of a player who has raced ten times and holds a few thousand coins.</summary>
+	static string Rich()
+	{
+		lock (typeof(GarageJobTests))
+		{
+			if (richPrefs == null)
+			{
+				richPrefs = RaceJobTests.Returning();
+				string race = RaceJobTests.Go + RaceJobTests.BetweenLanes + RaceJobTests.Speed + "wait 60\ntilt 0.3\nframes 12\ntilt 0\nwait 30\n"
+					+ "tap PopupPanel.NoButton\ntap HouseAds.PopDown\nwait 1\ntap GameOverMenu.PlayAgainOnClick\n";
+				Host.Run("tap DailyRewardsMenu.Collect 0\n" + RaceJobTests.Garage + string.Concat(Enumerable.Repeat(race, 10)), richPrefs);
+			}
+			string copy = Host.NewPrefs();
+			File.Copy(richPrefs, copy);
+			return copy;
+		}
+	}
+
+	static string Line(string shown, string name) { return RaceJobTests.Line(shown, name); }
+	static int Number(string shown, string name) { return RaceJobTests.Number(shown, name); }
+	static string[] Shows(string output) { return RaceJobTests.Shows(output); }
+	static string Car(string shown) { return Regex.Match(shown, "car: .*").Value; }
+
+	[Fact]
+	public void BrowsingWrapsAndShowsEachCarsPrice()
+	{
+		string right = "tap CarColourPickerMenu.CycleRight\n";
+		var shows = Shows(Host.Run(RaceJobTests.Garage + "show\ntap CarColourPickerMenu.CycleLeft\nshow\n" + right + "show\n"
+			+ string.Concat(Enumerable.Repeat(right, 13)) + "show\n" + right + right + right + "show\n" + right + "show\n", RaceJobTests.Returning()));
+		Assert.StartsWith("car: Car1(Clone) wheels: Wheel1(Clone)", Car(shows[0]));
+		Assert.EndsWith("with mirror on Plinth(Clone)", Car(shows[0]));
+		Assert.DoesNotContain("carPadlock", shows[0]);
+		Assert.StartsWith("car: Car25(Clone)", Car(shows[1]));
+		Assert.Contains("carPadlock", shows[1]);
+		Assert.Contains("carPurchaseCoin", shows[1]);
+		Assert.Equal("1,000,000", Line(shows[1], "carPurchaseText"));
+		Assert.StartsWith("car: Car1(Clone)", Car(shows[2]));
+		Assert.StartsWith("car: Car14(Clone)", Car(shows[3]));
+		Assert.Equal("$10.99", Line(shows[3], "carPurchaseText"));
+		Assert.Contains("carPurchaseCash", shows[3]);
+		Assert.StartsWith("car: Car17(Clone)", Car(shows[4]));
+		Assert.Equal("300", Line(shows[4], "carPurchaseText"));
+		Assert.Contains("carPurchaseGem", shows[4]);
+		Assert.StartsWith("car: Car18(Clone)", Car(shows[5]));
+		Assert.Equal("Info", Line(shows[5], "carPurchaseText"));
+	}
+
+	[Fact]
+	public void CarsAreBoughtWithCoinsAndOtherwiseSentToTheStore()
+	{
+		string right = "tap CarColourPickerMenu.CycleRight\n";
+		string output = Host.Run(RaceJobTests.Garage + right + "tap CarColourPickCars.UnlockCar\nshow\ntap PopupPanel.OKButton\nwait 1\n"
+			+ string.Concat(Enumerable.Repeat(right, 12)) + "tap CarColourPickCars.UnlockCar\nshow\n" + right + right + right + right
+			+ "tap CarColourPickCars.UnlockCar\nshow", RaceJobTests.Returning());
+		var shows = Shows(output);
+		Assert.Contains("popup: Can't Afford :'( | You need 2,000 more coins to buy this, would you like to buy 20,000 coins for $1.99", shows[0]);
+		Assert.Equal("0", Line(shows[0], "coinText"));
+		Assert.Contains("[store] purchase of trafficcoin1 not completed: unpaid", output);
+		Assert.Contains("[store] purchase of trafficcar14 not completed: unpaid", output);
+		Assert.Contains("carPadlock", shows[1]);
+		Assert.StartsWith("screen: ResourcePackPopup", shows[2]);
+
+		string prefs = Rich();
+		shows = Shows(Host.Run(RaceJobTests.Garage + "show\n" + right + "tap CarColourPickCars.UnlockCar\nshow\ntap CarColourPickerMenu.BackOnClick\nshow", prefs));
+		int coins = Number(shows[0], "coinText");
+		Assert.Equal((coins - 2000).ToString("N0"), Line(shows[1], "coinText"));
+		Assert.DoesNotContain("carPadlock", shows[1]);
+		Assert.StartsWith("car: Car2(Clone)", Car(shows[2]));
+		shows = Shows(Host.Run("show\n" + RaceJobTests.Garage + RaceJobTests.Go + "show", prefs));
+		Assert.StartsWith("car: Car2(Clone)", Car(shows[0]));
+		Assert.Contains("race: car Car2(Clone)", shows[1]);
+	}
+
+	[Fact]
+	public void ColoursPreviewAndLockedOnesAreBought()
+	{
+		string prefs = Rich();
+		var shows = Shows(Host.Run(RaceJobTests.Garage + "tap Swatch3\nshow\ntap Swatch2\nshow\ntap Swatch3\ntap CarColourPickCars.PurchaseColor\nshow\n"
+			+ "tap Swatch7\nmouse 10 20\ntap ColorPicker.ChangeColour\ntap CarColourPickCars.SaveColour\nshow\ntap CarColourPickCars.PurchaseColorCustom 7\nshow", prefs));
+		Assert.Contains("paint: RGBA(0.000, 0.000, 1.000, 1.000)", Car(shows[0]));
+		Assert.Contains("[colorPurchaseButton]", shows[0]);
+		Assert.Equal("200", Line(shows[0], "colourPrice"));
+		Assert.Matches(@"\[x\] Swatch3\n\s+Colour: fill 1.00\n\s+Padlock", shows[0]);
+		Assert.Contains("paint: RGBA(1.000, 0.000, 0.000, 1.000)", Car(shows[1]));
+		Assert.DoesNotContain("[colorPurchaseButton]", shows[1]);
+		Assert.Equal((Number(shows[1], "coinText") - 200).ToString("N0"), Line(shows[2], "coinText"));
+		Assert.DoesNotMatch(@"Swatch3\n\s+Colour: fill 1.00\n\s+Padlock", shows[2]);
+		Assert.Contains("paint: RGBA(0.000, 0.000, 1.000, 1.000)", Car(shows[2]));
+		Assert.Contains("ColourPallete", shows[3]);
+		Assert.Contains("paint: RGBA(0.541, 0.588, 0.459, 1.000)", Car(shows[3]));
+		Assert.Contains("Rainbow", shows[3]);
+		Assert.DoesNotContain("Rainbow", shows[4]);
+		Assert.Equal((Number(shows[3], "coinText") - 500).ToString("N0"), Line(shows[4], "coinText"));
+		Assert.Contains("paint: RGBA(0.541, 0.588, 0.459, 1.000)", Car(Shows(Host.Run("show", prefs))[0]));
+	}
+}
