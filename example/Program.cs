@@ -181,7 +181,8 @@ static class Program
 				var stand = c.transform.GetChild(0).Cast<Transform>().Where(t => t.gameObject.activeSelf && t.GetComponent<PlayerCar>() == null && t.childCount == 0 && t.name.EndsWith("(Clone)"));
 				Console.Out.WriteLine(indent + "car: " + c.name + " wheels: " + string.Join(", ", car.Wheels.Select(w => w == null ? "none" : w.name))
 					+ " paint: " + car.PaintMat.GetColor("_Color") + (car.RoofDecalParent.gameObject.activeSelf ? " roof decal: " + car.RoofDecalParent.builtSprite?.name : "")
-					+ (c.transform.GetChild(0).GetComponentsInChildren<PlayerCar>().Length > 0 ? " with mirror" : "") + string.Concat(stand.Select(t => " on " + t.name)));
+					+ (c.transform.GetChild(0).GetComponentsInChildren<PlayerCar>().Length > 0 ? " with mirror" : "") + string.Concat(stand.Select(t => " on " + t.name))
+					+ " turned " + c.transform.GetChild(0).localEulerAngles.y.ToString("0", CultureInfo.InvariantCulture));
 				continue;
 			}
 			string line = Describe(c);

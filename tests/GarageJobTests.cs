@@ -8,7 +8,7 @@ public class GarageJobTests
 {
 	static string richPrefs;
 
-	/// <summary>A fresh copy of the progress of a player who has raced ten times and holds a few thousand coins.</summary>
+	/// <summary>A fresh copy of the progress of a player who has raced thirteen times and holds a few thousand coins.</summary>
 	static string Rich()
 	{
 		lock (typeof(GarageJobTests))
@@ -18,7 +18,7 @@ public class GarageJobTests
 				richPrefs = RaceJobTests.Returning();
 				string race = RaceJobTests.Go + RaceJobTests.BetweenLanes + RaceJobTests.Speed + "wait 60\ntilt 0.3\nframes 12\ntilt 0\nwait 30\n"
 					+ "tap PopupPanel.NoButton\ntap HouseAds.PopDown\nwait 1\ntap GameOverMenu.PlayAgainOnClick\n";
-				Host.Run("tap DailyRewardsMenu.Collect 0\n" + RaceJobTests.Garage + string.Concat(Enumerable.Repeat(race, 10)), richPrefs);
+				Host.Run("tap DailyRewardsMenu.Collect 0\n" + RaceJobTests.Garage + string.Concat(Enumerable.Repeat(race, 13)), richPrefs);
 			}
 			string copy = Host.NewPrefs();
 			File.Copy(richPrefs, copy);
@@ -38,7 +38,7 @@ public class GarageJobTests
 		var shows = Shows(Host.Run(RaceJobTests.Garage + "show\ntap CarColourPickerMenu.CycleLeft\nshow\n" + right + "show\n"
 			+ string.Concat(Enumerable.Repeat(right, 13)) + "show\n" + right + right + right + "show\n" + right + "show\n", RaceJobTests.Returning()));
 		Assert.StartsWith("car: Car1(Clone) wheels: Wheel1(Clone)", Car(shows[0]));
-		Assert.EndsWith("with mirror on Plinth(Clone)", Car(shows[0]));
+		Assert.Contains("with mirror on Plinth(Clone)", Car(shows[0]));
 		Assert.DoesNotContain("carPadlock", shows[0]);
 		Assert.StartsWith("car: Car25(Clone)", Car(shows[1]));
 		Assert.Contains("carPadlock", shows[1]);
@@ -102,5 +102,69 @@ public class GarageJobTests
 		Assert.DoesNotContain("Rainbow", shows[4]);
 		Assert.Equal((Number(shows[3], "coinText") - 500).ToString("N0"), Line(shows[4], "coinText"));
 		Assert.Contains("paint: RGBA(0.541, 0.588, 0.459, 1.000)", Car(Shows(Host.Run("show", prefs))[0]));
+	}
+
+	[Fact]
+	public void WheelsAreFittedAndLockedOnesBought()
+	{
+		string prefs = Rich();
+		var shows = Shows(Host.Run(RaceJobTests.Garage + "tap WheelsTab\ntap Wheel2\nshow\ntap CarColourPickCars.PurchaseWheel\nshow\ntap Wheel1\ntap Wheel2\nshow", prefs));
+		Assert.StartsWith("car: Car1(Clone) wheels: Wheel2(Clone), Wheel2(Clone), Wheel2(Clone), Wheel2(Clone)", Car(shows[0]));
+		Assert.Equal(8, Regex.Matches(Regex.Match(shows[0], "GarageStand(.|\n)*?CarColourPickCars").Value, "Wheel2").Count + 4);
+		Assert.Contains("[wheelPurchaseButton]", shows[0]);
+		Assert.Equal("300", Line(shows[0], "wheelPrice"));
+		Assert.Matches(@"\[x\] Wheel2\n\s+Padlock", shows[0]);
+		Assert.DoesNotContain("[wheelPurchaseButton]", shows[1]);
+		Assert.Equal((Number(shows[0], "coinText") - 300).ToString("N0"), Line(shows[1], "coinText"));
+		Assert.DoesNotMatch(@"Wheel2\n\s+Padlock", shows[2]);
+		Assert.StartsWith("car: Car1(Clone) wheels: Wheel2(Clone)", Car(Shows(Host.Run("show", prefs))[0]));
+	}
+
+	[Fact]
+	public void RoofDecalsGoOnTheRoofAndLockedOnesAreBought()
+	{
+		string prefs = Rich();
+		var shows = Shows(Host.Run(RaceJobTests.Garage + "tap DecalsTab\ntap Decal0\nshow\ntap CarColourPickCars.PurchaseRoofDecal\nshow\ntap Decal0\nshow\ntap Decal0\nquit", prefs));
+		Assert.Contains("roof decal: Decal0", Car(shows[0]));
+		Assert.Contains("[decalPurchaseButton]", shows[0]);
+		Assert.Equal("250", Line(shows[0], "decalPrice"));
+		Assert.DoesNotContain("[decalPurchaseButton]", shows[1]);
+		Assert.Equal((Number(shows[0], "coinText") - 250).ToString("N0"), Line(shows[1], "coinText"));
+		Assert.DoesNotContain("roof decal", Car(shows[2]));
+		Assert.Contains("roof decal: Decal0", Car(Shows(Host.Run(RaceJobTests.Garage + "show", prefs))[0]));
+	}
+
+	[Fact]
+	public void UpgradesRaiseTheBarsUpToMaxAndTheRaceDrivesWithThem()
+	{
+		string prefs = Rich();
+		string up = "tap CarUpgrades.PowerUpOnClick\n";
+		var shows = Shows(Host.Run(RaceJobTests.Garage + "tap UpgradesTab\nshow\n" + up + "show\n" + up + up + "show\n"
+			+ "tap CarColourPickerMenu.CycleRight\n" + "tap CarUpgrades.HandlingUpOnClick\nshow\ntap CarColourPickerMenu.CycleLeft\n"
+			+ RaceJobTests.Go + RaceJobTests.BetweenLanes + "tap PlayerCarController.Accelerate\nwait 25\nshow", prefs));
+		Assert.Equal("fill 0.46", Line(shows[0], "powerFill"));
+		Assert.Equal("500", Line(shows[0], "PowerPrice"));
+		Assert.Equal("fill 0.51", Line(shows[1], "powerFill"));
+		Assert.Equal("1000", Line(shows[1], "PowerPrice"));
+		Assert.Equal((Number(shows[0], "coinText") - 500).ToString("N0"), Line(shows[1], "coinText"));
+		Assert.Equal("fill 0.61", Line(shows[2], "powerFill"));
+		Assert.Equal("MAX", Line(shows[2], "PowerPrice"));
+		Assert.Equal((Number(shows[0], "coinText") - 3500).ToString("N0"), Line(shows[2], "coinText"));
+		Assert.Equal(Line(shows[2], "coinText"), Line(shows[3], "coinText"));
+		Assert.True(RaceJobTests.Car(shows[4], "speed") > 1.2f);
+	}
+
+	[Fact]
+	public void TabsShowTheirPanelAndTheStandTurnsAndFreeCoinsHaveNoVideo()
+	{
+		var shows = Shows(Host.Run("tap DailyRewardsMenu.Collect 0\n" + RaceJobTests.Garage + "show\ntap WheelsTab\nshow\ntap DecalsTab\ntap UpgradesTab\nshow\ndrag 0.5 0\nwait 1\nshow\n"
+			+ "tap CarColourPickerMenu.FreeCoinOnClick\nshow\ntap PopupPanel.OKButton\nwait 1\nkey Escape\nshow", RaceJobTests.Returning()));
+		string[] menus = { "colourMenu", "wheelMenu", "decalMenu", "upgradesMenu" };
+		Assert.Equal(new[] { "colourMenu" }, menus.Where(m => shows[0].Contains("    " + m + "\n")));
+		Assert.Equal(new[] { "wheelMenu" }, menus.Where(m => shows[1].Contains("    " + m + "\n")));
+		Assert.Equal(new[] { "upgradesMenu" }, menus.Where(m => shows[2].Contains("    " + m + "\n")));
+		Assert.NotEqual(Regex.Match(shows[2], "turned -?[0-9]+").Value, Regex.Match(shows[3], "turned -?[0-9]+").Value);
+		Assert.Contains("popup: VIDEO ADVERT | No Video Available, please try again later.", shows[4]);
+		Assert.StartsWith("screen: MainMenu", shows[5]);
 	}
 }
