@@ -136,6 +136,7 @@ public class MainMenu : MonoBehaviour, MenuInterface {
     }
 
     public void RewardsOnClick() { 
+        MenuManager.Instance.ShowMenu("RewardsScreen", false);
     }
 
     public void MoreGamesOnClick() {
