@@ -135,7 +135,7 @@ static class Program
 		var top = (MonoBehaviour)stack.Peek();
 		Console.Out.WriteLine("screen: " + top.name);
 		Print(top.gameObject, "  ");
-		if (top is InGameUI) PrintRace();
+		if (top is InGameUI || top is MainMenu) PrintRace();
 		var sounds = UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && !a.mute && a.volume > 0).Select(a => a.clip.name);
 		Console.Out.WriteLine("sounds: " + string.Join(", ", sounds));
 		PrintPopup(PopupPanel.Instance, "popup");
@@ -158,7 +158,8 @@ static class Program
 		foreach (var list in new[] { spawner.ActiveCarListSameWay, spawner.ActiveCarListOncoming })
 		{
 			Console.Out.WriteLine((list == spawner.ActiveCarListSameWay ? "traffic: " : "oncoming: ") + string.Join(", ", list.Select(a => string.Format(CultureInfo.InvariantCulture,
-				"{0} x {1:0.0} z {2:0} speed {3:0.00}", a.name, a.CarBody.position.x, a.CarBody.position.z, a.ForwardSpeed))));
+				"{0} x {1:0.0} z {2:0} speed {3:0.00}{4}{5}", a.name, a.CarBody.position.x, a.CarBody.position.z, a.ForwardSpeed,
+				a.BreakLightsOn.activeSelf ? " braking" : "", a.IsChangingLane ? " changing lanes" : ""))));
 		}
 	}
 

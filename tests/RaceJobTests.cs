@@ -112,6 +112,10 @@ public class RaceJobTests
 			+ Go + "tap PlayerCarController.Accelerate\ntilt -0.3\nframes 7\ntilt 0\nwait 1.5\nshow", Returning()));
 		Assert.Matches("oncoming: (Sedan|Truck)", shows[0]);
 		Assert.Matches(@"OncomingText: \d+m", shows[0]);
+
+		shows = Shows(Host.Run(CloseBonus + "tap MainMenu.StartGameOnClick\ntap ModeSelect.TwoLaneModeOnClick\ntap ModeSelect.NextOnClick\ntap AreaSelectMenu.PlayOnClick\n"
+			+ Go + "tilt 0.3\nframes 25\ntilt 0\nwait 12\nshow", Returning()));
+		Assert.Matches("oncoming: .* braking", shows[0]);
 	}
 
 	[Fact]
@@ -120,6 +124,7 @@ public class RaceJobTests
 		var shows = Shows(Host.Run(Garage + Go + BetweenLanes + Speed + "wait 6\nshow\nwait 3\nshow\nwait 2\nshow", Returning()));
 		Assert.Equal("+50", Line(shows[0], "NearMiss0"));
 		Assert.Equal("+100", Line(shows[1], "NearMiss0"));
+		Assert.Matches("traffic: .* changing lanes", shows[1]);
 		Assert.Equal("150", Line(shows[1], "ScoreText"));
 		Assert.Matches(@"HighSpeedText: \d+m", shows[2]);
 		Assert.True(Number(shows[2], "ScoreText") > 150);

@@ -6,8 +6,10 @@ public class StartJobTests
 	[Fact]
 	public void LaunchShowsTheMainMenuWithBalancesAndCarAndSetsReminders()
 	{
-		string output = Host.Run("show", out string log);
+		string output = Host.Run("show\nwait 2\nshow", out string log);
 		string menu = Host.Shown(output, 0);
+		Assert.Contains("traffic: \n", Host.Shown(output, 1));
+		Assert.Matches(@"race: car Car1\(Clone\) x 0.0 z [1-9]", Host.Shown(output, 1));
 		Assert.StartsWith("screen: MainMenu", menu);
 		Assert.Contains("coinText: 0\n", menu);
 		Assert.Contains("gemText: 10\n", menu);
