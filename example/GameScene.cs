@@ -32,6 +32,8 @@ static class GameScene
 		public const float LoaderSeconds = 2f;
 	}
 
+	static GameObject gate, plinth;
+
 	public static void Build()
 	{
 		EngineLoop.BeginLoad();
@@ -116,7 +118,7 @@ static class GameScene
 		Set(climate, "sun", sun);
 
 		var gates = Add<GateController>("GateController");
-		gates.Gate = (GameObject)Resources.Load("Gates/Gate");
+		gates.Gate = gate;
 
 		InGame(game, player);
 		Menus(game, roads);
@@ -133,7 +135,7 @@ static class GameScene
 		EngineLoop.EndLoad();
 	}
 
-	/// <summary>Cars, wheels, traffic, road tiles and the gate: blank art with the parts the code reads.</summary>
+	/// <summary>Cars, wheels, traffic, road tiles, the gate and the plinth: blank art with the parts the code reads.</summary>
 	static void Prefabs()
 	{
 		for (int i = 1; i <= Inspector.Cars; i++)
@@ -214,10 +216,11 @@ static class GameScene
 			}
 		}
 
-		var gate = Obj("Gate");
+		gate = Obj("Gate");
 		gate.AddComponent<BoxCollider>().size = new Vector3(16, 6, 1);
-		Resources.Register("Gates/Gate", gate);
-		Resources.Register("Garage/Plinth", Obj("Plinth"));
+		EngineLoop.MarkAsset(gate);
+		plinth = Obj("Plinth");
+		EngineLoop.MarkAsset(plinth);
 	}
 
 	/// <summary>The garage's wheel, colour and decal price lists.</summary>
@@ -453,7 +456,7 @@ static class GameScene
 		var pick = Add<CarColourPickCars>("CarColourPickCars", p);
 		menu.carColourManager = pick;
 		Set(pick, "CarHolder", Obj("CarHolder", stand.transform).transform);
-		Set(pick, "plynth", Resources.Load("Garage/Plinth"));
+		Set(pick, "plynth", plinth);
 		Set(pick, "carPurchaseButton", Wire(Add<Button>("carPurchaseButton", p), pick, "UnlockCar").gameObject);
 		Set(pick, "carPurchaseText", Add<Text>("carPurchaseText", p));
 		foreach (var balance in new[] { "coinText", "gemText" })

@@ -28,7 +28,6 @@ static class Host
 			string output = p.StandardOutput.ReadToEnd();
 			p.WaitForExit();
 			log = err.Result;
-			if (Environment.GetEnvironmentVariable("HOST_DUMP") != null) File.AppendAllText("/tmp/hostdump.txt", "=== SCRIPT\n" + script + "\n=== OUT\n" + output);
 			return output;
 		}
 	}

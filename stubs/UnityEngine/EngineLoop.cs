@@ -51,7 +51,8 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void MarkAsset(GameObject go)
+		/// <summary>Makes a hierarchy an asset, as a prefab is: not updated and not found.</summary>
+		public static void MarkAsset(GameObject go)
 		{
 			go.isAsset = true;
 			for (int i = 0; i < go.transform.childCount; i++) MarkAsset(go.transform.GetChild(i).gameObject);
