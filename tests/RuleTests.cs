@@ -98,3 +98,22 @@ public class IAPPopupRuleTests
 		Assert.Equal("Can't Afford :'(", popup.Title.text);
 	}
 }
+
+public class PurchaseRuleTests
+{
+	[Fact]
+	public void ACompletedCoinPackAddsToTheBalanceAndCountsTheSale()
+	{
+		PlayerPrefs.UseFile(null);
+		PlayerData.Coins = 5000;
+		bool told = false;
+		AVInAppUnity.Instance.OnPurchaseSuccess += () => told = true;
+		AVInAppUnity.Instance.CompletePurchasesForTest();
+		var pack = AVAppConstants.InAppPurchases[0];
+		int before = pack.AmountBought;
+		AVInAppUnity.Instance.RequestPurchase(pack);
+		Assert.Equal(25000, PlayerData.Coins);
+		Assert.Equal(before + 1, pack.AmountBought);
+		Assert.True(told);
+	}
+}
