@@ -150,8 +150,9 @@ static class Program
 			car.CarBody.position.z, car.ForwardSpeed, PlayerCarController.Instance.CarCrashed ? " crashed" : "",
 			((PlayerCar)car).Boosting ? " boosting" : "", car.Lights.activeSelf ? " lights on" : "", car.name));
 		var pieces = RoadSpawnManager.Instance.roadPieceDict.Values.SelectMany(pool => Kit.Get<ObjectPool<RoadPiece>>(pool, "roadPool").ActiveList)
-			.Select(r => r.RoadObject.transform.position.z).OrderBy(z => z);
-		Console.Out.WriteLine("road: " + string.Join(" ", pieces.Select(z => z.ToString("0", CultureInfo.InvariantCulture))));
+			.OrderBy(r => r.RoadObject.transform.position.z).ToList();
+		Console.Out.WriteLine("road: " + string.Join(" ", pieces.Select(r => r.RoadObject.transform.position.z.ToString("0", CultureInfo.InvariantCulture))));
+		Console.Out.WriteLine("tiles: " + string.Join(", ", pieces.Select(r => r.name)));
 		var gate = Kit.Get<GameObject>(UnityEngine.Object.FindObjectOfType<GateController>(), "currentGate");
 		if (gate.activeSelf) Console.Out.WriteLine("gate: z " + gate.transform.position.z.ToString("0", CultureInfo.InvariantCulture));
 		var spawner = UnityEngine.Object.FindObjectOfType<AICarSpawner>();

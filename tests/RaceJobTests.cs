@@ -68,7 +68,7 @@ public class RaceJobTests
 		string prefs = Returning();
 		string toArea = "tap MainMenu.StartGameOnClick\ntap ModeSelect.NextOnClick\n";
 		var shows = Shows(Host.Run(CloseBonus + toArea + "tap AreaSelectMenu.DesertOnClick\ntap AreaSelectMenu.NightOnClick\nshow\n"
-			+ "tap AreaSelectMenu.PurchaseArea\nshow\ntap PopupPanelScaleCanvas.OKButton\nwait 1\ntap AreaSelectMenu.PlayOnClick\nshow", prefs));
+			+ "tap AreaSelectMenu.PurchaseArea\nshow\ntap PopupPanelScaleCanvas.OKButton\nwait 1\ntap AreaSelectMenu.PlayOnClick\nshow\n" + Go + "show", prefs));
 		Assert.Contains("    DesertBack\n", shows[0]);
 		Assert.Contains("    NightBack\n", shows[0]);
 		Assert.Contains("    NightPadlock\n", shows[0]);
@@ -76,6 +76,7 @@ public class RaceJobTests
 		Assert.Contains("popup: Can't Afford :'( | You need 10,000 more coins to buy this, would you like to buy 20,000 coins for $1.99", shows[1]);
 		Assert.Equal("0", Line(shows[1], "coinText"));
 		Assert.StartsWith("screen: CarColourPicker", shows[2]);
+		Assert.Matches("tiles: Tile Sand [^,]*Prefab", shows[3]);
 
 		// One race earns the coins and the gem of the night in the country.
 		Host.Run(Garage + CrashRun + "tap GameOverMenu.HomeOnClick", prefs);
