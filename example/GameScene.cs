@@ -30,6 +30,8 @@ static class GameScene
 		public const int RoadPiecesAhead = 6;
 		public const float RoadSpacing = 100f, RoadDespawnBehind = -150f;
 		public const float LoaderSeconds = 2f;
+		public const int SpawnAheadMin = 60, SpawnAheadMax = 120, OncomingAheadMin = 200, OncomingAheadMax = 300;
+		public const float NosFillSeconds = 5f, FieldOfView = 60f, HighSpeedFieldOfView = 75f, BoostFieldOfView = 80f;
 	}
 
 	static GameObject gate, plinth;
@@ -81,19 +83,19 @@ static class GameScene
 		roads.DistanceBehindCarDespawn = Inspector.RoadDespawnBehind;
 		var spawner = Add<AICarSpawner>("AICarSpawner");
 		spawner.AICarTypes = new[] { Resources.Load<GameObject>("Traffic/Sedan").GetComponent<AICar>(), Resources.Load<GameObject>("Traffic/Truck").GetComponent<AICar>() };
-		Set(spawner, "MaxSpawnDistance", 120);
-		Set(spawner, "MinSpawnDistance", 60);
-		Set(spawner, "MaxSpawnDistanceOncoming", 300);
-		Set(spawner, "MinSpawnDistanceOncoming", 200);
+		Set(spawner, "MaxSpawnDistance", Inspector.SpawnAheadMax);
+		Set(spawner, "MinSpawnDistance", Inspector.SpawnAheadMin);
+		Set(spawner, "MaxSpawnDistanceOncoming", Inspector.OncomingAheadMax);
+		Set(spawner, "MinSpawnDistanceOncoming", Inspector.OncomingAheadMin);
 
 		var player = Add<PlayerCarController>("PlayerCarController");
 		player.camControl = camControl;
 		Set(player, "cam", cam);
 		Set(player, "radialBlur", radialBlur);
-		Set(player, "timeTillNOSFull", 5f);
-		Set(player, "BoostFieldOfView", 80f);
-		Set(player, "HighSpeedFieldOfView", 75f);
-		Set(player, "StartFieldOfView", 60f);
+		Set(player, "timeTillNOSFull", Inspector.NosFillSeconds);
+		Set(player, "BoostFieldOfView", Inspector.BoostFieldOfView);
+		Set(player, "HighSpeedFieldOfView", Inspector.HighSpeedFieldOfView);
+		Set(player, "StartFieldOfView", Inspector.FieldOfView);
 		Set(player, "distanceTravelledMod", Inspector.UnitsPerMile);
 		Set(player, "minSpeedForNearMiss", Inspector.NearMissMinSpeed);
 		Set(player, "scorePerNearMiss", Inspector.NearMissScore);
