@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Host;
 
 /// <summary>Issue: the garage, its cars, colours, wheels, decals and upgrades.</summary>
 public class GarageJobTests
@@ -15,7 +16,7 @@ public class GarageJobTests
 		{
 			if (richPrefs == null)
 			{
-				richPrefs = RaceJobTests.Returning();
+				richPrefs = Returning();
 				string race = RaceJobTests.Go + RaceJobTests.BetweenLanes + RaceJobTests.Speed + "wait 60\ntilt 0.3\nframes 12\ntilt 0\nwait 30\n"
 					+ "tap PopupPanel.NoButton\ntap HouseAds.PopDown\nwait 1\ntap GameOverMenu.PlayAgainOnClick\n";
 				Host.Run("tap DailyRewardsMenu.Collect 0\n" + RaceJobTests.Garage + string.Concat(Enumerable.Repeat(race, 13)), richPrefs);
@@ -26,32 +27,27 @@ public class GarageJobTests
 		}
 	}
 
-	static string Line(string shown, string name) { return RaceJobTests.Line(shown, name); }
-	static int Number(string shown, string name) { return RaceJobTests.Number(shown, name); }
-	static string[] Shows(string output) { return RaceJobTests.Shows(output); }
-	static string Car(string shown) { return Regex.Match(shown, "car: .*").Value; }
-
 	[Fact]
 	public void BrowsingWrapsAndShowsEachCarsPrice()
 	{
 		string right = "tap CarColourPickerMenu.CycleRight\n";
 		var shows = Shows(Host.Run(RaceJobTests.Garage + "show\ntap CarColourPickerMenu.CycleLeft\nshow\n" + right + "show\n"
-			+ string.Concat(Enumerable.Repeat(right, 13)) + "show\n" + right + right + right + "show\n" + right + "show\n", RaceJobTests.Returning()));
-		Assert.StartsWith("car: Car1(Clone) wheels: Wheel1(Clone)", Car(shows[0]));
-		Assert.Contains("with mirror on Plinth(Clone)", Car(shows[0]));
+			+ string.Concat(Enumerable.Repeat(right, 13)) + "show\n" + right + right + right + "show\n" + right + "show\n", Returning()));
+		Assert.StartsWith("car: Car1(Clone) wheels: Wheel1(Clone)", CarLine(shows[0]));
+		Assert.Contains("with mirror on Plinth(Clone)", CarLine(shows[0]));
 		Assert.DoesNotContain("carPadlock", shows[0]);
-		Assert.StartsWith("car: Car25(Clone)", Car(shows[1]));
+		Assert.StartsWith("car: Car25(Clone)", CarLine(shows[1]));
 		Assert.Contains("carPadlock", shows[1]);
 		Assert.Contains("carPurchaseCoin", shows[1]);
 		Assert.Equal("1,000,000", Line(shows[1], "carPurchaseText"));
-		Assert.StartsWith("car: Car1(Clone)", Car(shows[2]));
-		Assert.StartsWith("car: Car14(Clone)", Car(shows[3]));
+		Assert.StartsWith("car: Car1(Clone)", CarLine(shows[2]));
+		Assert.StartsWith("car: Car14(Clone)", CarLine(shows[3]));
 		Assert.Equal("$10.99", Line(shows[3], "carPurchaseText"));
 		Assert.Contains("carPurchaseCash", shows[3]);
-		Assert.StartsWith("car: Car17(Clone)", Car(shows[4]));
+		Assert.StartsWith("car: Car17(Clone)", CarLine(shows[4]));
 		Assert.Equal("300", Line(shows[4], "carPurchaseText"));
 		Assert.Contains("carPurchaseGem", shows[4]);
-		Assert.StartsWith("car: Car18(Clone)", Car(shows[5]));
+		Assert.StartsWith("car: Car18(Clone)", CarLine(shows[5]));
 		Assert.Equal("Info", Line(shows[5], "carPurchaseText"));
 	}
 
@@ -61,7 +57,7 @@ public class GarageJobTests
 		string right = "tap CarColourPickerMenu.CycleRight\n";
 		string output = Host.Run(RaceJobTests.Garage + right + "tap CarColourPickCars.UnlockCar\nshow\ntap PopupPanel.OKButton\nwait 1\n"
 			+ string.Concat(Enumerable.Repeat(right, 12)) + "tap CarColourPickCars.UnlockCar\nshow\n" + right + right + right + right
-			+ "tap CarColourPickCars.UnlockCar\nshow", RaceJobTests.Returning());
+			+ "tap CarColourPickCars.UnlockCar\nshow", Returning());
 		var shows = Shows(output);
 		Assert.Contains("popup: Can't Afford :'( | You need 2,000 more coins to buy this, would you like to buy 20,000 coins for $1.99", shows[0]);
 		Assert.Equal("0", Line(shows[0], "coinText"));
@@ -75,9 +71,9 @@ public class GarageJobTests
 		int coins = Number(shows[0], "coinText");
 		Assert.Equal((coins - 2000).ToString("N0"), Line(shows[1], "coinText"));
 		Assert.DoesNotContain("carPadlock", shows[1]);
-		Assert.StartsWith("car: Car2(Clone)", Car(shows[2]));
+		Assert.StartsWith("car: Car2(Clone)", CarLine(shows[2]));
 		shows = Shows(Host.Run("show\n" + RaceJobTests.Garage + RaceJobTests.Go + "show", prefs));
-		Assert.StartsWith("car: Car2(Clone)", Car(shows[0]));
+		Assert.StartsWith("car: Car2(Clone)", CarLine(shows[0]));
 		Assert.Contains("race: car Car2(Clone)", shows[1]);
 	}
 
@@ -87,21 +83,21 @@ public class GarageJobTests
 		string prefs = Rich();
 		var shows = Shows(Host.Run(RaceJobTests.Garage + "tap Swatch3\nshow\ntap Swatch2\nshow\ntap Swatch3\ntap CarColourPickCars.PurchaseColor\nshow\n"
 			+ "tap Swatch7\nmouse 10 20\ntap ColorPicker.ChangeColour\ntap CarColourPickCars.SaveColour\nshow\ntap CarColourPickCars.PurchaseColorCustom 7\nshow", prefs));
-		Assert.Contains("paint: RGBA(0.000, 0.000, 1.000, 1.000)", Car(shows[0]));
+		Assert.Contains("paint: RGBA(0.000, 0.000, 1.000, 1.000)", CarLine(shows[0]));
 		Assert.Contains("[colorPurchaseButton]", shows[0]);
 		Assert.Equal("200", Line(shows[0], "colourPrice"));
 		Assert.Matches(@"\[x\] Swatch3\n\s+Colour: fill 1.00\n\s+Padlock", shows[0]);
-		Assert.Contains("paint: RGBA(1.000, 0.000, 0.000, 1.000)", Car(shows[1]));
+		Assert.Contains("paint: RGBA(1.000, 0.000, 0.000, 1.000)", CarLine(shows[1]));
 		Assert.DoesNotContain("[colorPurchaseButton]", shows[1]);
 		Assert.Equal((Number(shows[1], "coinText") - 200).ToString("N0"), Line(shows[2], "coinText"));
 		Assert.DoesNotMatch(@"Swatch3\n\s+Colour: fill 1.00\n\s+Padlock", shows[2]);
-		Assert.Contains("paint: RGBA(0.000, 0.000, 1.000, 1.000)", Car(shows[2]));
+		Assert.Contains("paint: RGBA(0.000, 0.000, 1.000, 1.000)", CarLine(shows[2]));
 		Assert.Contains("ColourPallete", shows[3]);
-		Assert.Contains("paint: RGBA(0.541, 0.588, 0.459, 1.000)", Car(shows[3]));
+		Assert.Contains("paint: RGBA(0.541, 0.588, 0.459, 1.000)", CarLine(shows[3]));
 		Assert.Contains("Rainbow", shows[3]);
 		Assert.DoesNotContain("Rainbow", shows[4]);
 		Assert.Equal((Number(shows[3], "coinText") - 500).ToString("N0"), Line(shows[4], "coinText"));
-		Assert.Contains("paint: RGBA(0.541, 0.588, 0.459, 1.000)", Car(Shows(Host.Run("show", prefs))[0]));
+		Assert.Contains("paint: RGBA(0.541, 0.588, 0.459, 1.000)", CarLine(Shows(Host.Run("show", prefs))[0]));
 	}
 
 	[Fact]
@@ -109,7 +105,7 @@ public class GarageJobTests
 	{
 		string prefs = Rich();
 		var shows = Shows(Host.Run(RaceJobTests.Garage + "tap WheelsTab\ntap Wheel2\nshow\ntap CarColourPickCars.PurchaseWheel\nshow\ntap Wheel1\ntap Wheel2\nshow", prefs));
-		Assert.StartsWith("car: Car1(Clone) wheels: Wheel2(Clone), Wheel2(Clone), Wheel2(Clone), Wheel2(Clone)", Car(shows[0]));
+		Assert.StartsWith("car: Car1(Clone) wheels: Wheel2(Clone), Wheel2(Clone), Wheel2(Clone), Wheel2(Clone)", CarLine(shows[0]));
 		Assert.Equal(8, Regex.Matches(Regex.Match(shows[0], "GarageStand(.|\n)*?CarColourPickCars").Value, "Wheel2").Count + 4);
 		Assert.Contains("[wheelPurchaseButton]", shows[0]);
 		Assert.Equal("300", Line(shows[0], "wheelPrice"));
@@ -117,7 +113,7 @@ public class GarageJobTests
 		Assert.DoesNotContain("[wheelPurchaseButton]", shows[1]);
 		Assert.Equal((Number(shows[0], "coinText") - 300).ToString("N0"), Line(shows[1], "coinText"));
 		Assert.DoesNotMatch(@"Wheel2\n\s+Padlock", shows[2]);
-		Assert.StartsWith("car: Car1(Clone) wheels: Wheel2(Clone)", Car(Shows(Host.Run("show", prefs))[0]));
+		Assert.StartsWith("car: Car1(Clone) wheels: Wheel2(Clone)", CarLine(Shows(Host.Run("show", prefs))[0]));
 	}
 
 	[Fact]
@@ -125,13 +121,13 @@ public class GarageJobTests
 	{
 		string prefs = Rich();
 		var shows = Shows(Host.Run(RaceJobTests.Garage + "tap DecalsTab\ntap Decal0\nshow\ntap CarColourPickCars.PurchaseRoofDecal\nshow\ntap Decal0\nshow\ntap Decal0\nquit", prefs));
-		Assert.Contains("roof decal: Decal0", Car(shows[0]));
+		Assert.Contains("roof decal: Decal0", CarLine(shows[0]));
 		Assert.Contains("[decalPurchaseButton]", shows[0]);
 		Assert.Equal("250", Line(shows[0], "decalPrice"));
 		Assert.DoesNotContain("[decalPurchaseButton]", shows[1]);
 		Assert.Equal((Number(shows[0], "coinText") - 250).ToString("N0"), Line(shows[1], "coinText"));
-		Assert.DoesNotContain("roof decal", Car(shows[2]));
-		Assert.Contains("roof decal: Decal0", Car(Shows(Host.Run(RaceJobTests.Garage + "show", prefs))[0]));
+		Assert.DoesNotContain("roof decal", CarLine(shows[2]));
+		Assert.Contains("roof decal: Decal0", CarLine(Shows(Host.Run(RaceJobTests.Garage + "show", prefs))[0]));
 	}
 
 	[Fact]
@@ -151,14 +147,14 @@ public class GarageJobTests
 		Assert.Equal("MAX", Line(shows[2], "PowerPrice"));
 		Assert.Equal((Number(shows[0], "coinText") - 3500).ToString("N0"), Line(shows[2], "coinText"));
 		Assert.Equal(Line(shows[2], "coinText"), Line(shows[3], "coinText"));
-		Assert.True(RaceJobTests.Car(shows[4], "speed") > 1.2f);
+		Assert.True(Car(shows[4], "speed") > 1.2f);
 	}
 
 	[Fact]
 	public void TabsShowTheirPanelAndTheStandTurnsAndFreeCoinsHaveNoVideo()
 	{
 		var shows = Shows(Host.Run("tap DailyRewardsMenu.Collect 0\n" + RaceJobTests.Garage + "show\ntap WheelsTab\nshow\ntap DecalsTab\ntap UpgradesTab\nshow\ndrag 0.5 0\nwait 1\nshow\n"
-			+ "tap CarColourPickerMenu.FreeCoinOnClick\nshow\ntap PopupPanel.OKButton\nwait 1\nkey Escape\nshow", RaceJobTests.Returning()));
+			+ "tap CarColourPickerMenu.FreeCoinOnClick\nshow\ntap PopupPanel.OKButton\nwait 1\nkey Escape\nshow", Returning()));
 		string[] menus = { "colourMenu", "wheelMenu", "decalMenu", "upgradesMenu" };
 		Assert.Equal(new[] { "colourMenu" }, menus.Where(m => shows[0].Contains("    " + m + "\n")));
 		Assert.Equal(new[] { "wheelMenu" }, menus.Where(m => shows[1].Contains("    " + m + "\n")));

@@ -1,6 +1,9 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 
 /// <summary>Runs the host as the player would: a fresh process, a script of commands, what it printed.</summary>
 static class Host
@@ -32,10 +35,32 @@ static class Host
 		}
 	}
 
-	/// <summary>The lines of the n-th "show" (0-based) in the output.</summary>
-	public static string Shown(string output, int n)
+	/// <summary>A player who has played once: the next launch opens the daily bonus.</summary>
+	public static string Returning()
 	{
-		var parts = output.Split("screen: ");
-		return "screen: " + parts[n + 1];
+		string prefs = NewPrefs();
+		Run("tap MainMenu.StartGameOnClick", prefs);
+		return prefs;
 	}
+
+	/// <summary>What each "show" printed, in order.</summary>
+	public static string[] Shows(string output) { return output.Split("screen: ").Skip(1).Select(s => "screen: " + s).ToArray(); }
+
+	/// <summary>The text after "name: " on the shown line of that name, or null.</summary>
+	public static string Line(string shown, string name)
+	{
+		foreach (var l in shown.Split('\n')) if (l.Trim().StartsWith(name + ": ")) return l.Trim().Substring(name.Length + 2);
+		return null;
+	}
+
+	public static int Number(string shown, string name) { return int.Parse(Line(shown, name).Replace(",", "")); }
+
+	/// <summary>A value of the race line: "x", "z" or "speed".</summary>
+	public static float Car(string shown, string what)
+	{
+		return float.Parse(Regex.Match(shown, "race: car .*?" + what + " (-?[0-9.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>The line of the car standing on a display.</summary>
+	public static string CarLine(string shown) { return Regex.Match(shown, "car: .*").Value; }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Host;
 
 /// <summary>Issue: a standard race, from the mode select to the game over screen.</summary>
 public class RaceJobTests
@@ -19,29 +20,6 @@ public class RaceJobTests
 	public const string BetweenLanes = "tilt -0.3\nframes 25\ntilt 0\n";
 	/// <summary>A race that ends in a crash and the game over screen.</summary>
 	public const string CrashRun = Go + Speed + Left + "wait 25\n";
-
-	/// <summary>A player who has played once: the next launch opens the daily bonus.</summary>
-	public static string Returning()
-	{
-		string prefs = Host.NewPrefs();
-		Host.Run("tap MainMenu.StartGameOnClick", prefs);
-		return prefs;
-	}
-
-	public static string Line(string shown, string name)
-	{
-		foreach (var l in shown.Split('\n')) if (l.Trim().StartsWith(name + ": ")) return l.Trim().Substring(name.Length + 2);
-		return null;
-	}
-
-	public static int Number(string shown, string name) { return int.Parse(Line(shown, name).Replace(",", "")); }
-
-	public static string[] Shows(string output) { return output.Split("screen: ").Skip(1).Select(s => "screen: " + s).ToArray(); }
-
-	public static float Car(string shown, string what)
-	{
-		return float.Parse(Regex.Match(shown, "race: car .*?" + what + " (-?[0-9.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
-	}
 
 	[Fact]
 	public void ModeSelectLightsTheChosenModeAndLeadsToTheAreaSelect()
@@ -155,9 +133,6 @@ public class RaceEndJobTests
 {
 	const string Garage = RaceJobTests.Garage, Go = RaceJobTests.Go, Speed = RaceJobTests.Speed, Left = RaceJobTests.Left, Right = RaceJobTests.Right;
 
-	static string Line(string shown, string name) { return RaceJobTests.Line(shown, name); }
-	static string[] Shows(string output) { return RaceJobTests.Shows(output); }
-
 	[Fact]
 	public void TheHintsShowOnceAndTheSpeedHintPausesTheRace()
 	{
@@ -182,7 +157,7 @@ public class RaceEndJobTests
 	{
 		var shows = Shows(Host.Run(Garage + Go + Speed + Left + "wait 6\nshow\ntap CrashPopup.ButtonSaveMeOnClick\nwait 1\nshow\n" + Right
 			+ "wait 9\nshow\ntap CrashPopup.ButtonSaveMeOnClick\nwait 1\n" + Left + "wait 4\nshow\ntap CrashPopup.ButtonSaveMeOnClick\nwait 1\n" + Right
-			+ "wait 8\nshow\ntap CrashPopup.ButtonSaveMeOnClick\nshow\nwait 2\nshow\ntap PopupPanel.OKButton\nwait 7\nshow", RaceJobTests.Returning()));
+			+ "wait 8\nshow\ntap CrashPopup.ButtonSaveMeOnClick\nshow\nwait 2\nshow\ntap PopupPanel.OKButton\nwait 7\nshow", Returning()));
 		Assert.StartsWith("screen: CrashPopup", shows[0]);
 		Assert.Contains("    crashText\n", shows[0]);
 		Assert.Equal("1", Line(shows[0], "GemCost"));
@@ -200,7 +175,7 @@ public class RaceEndJobTests
 	[Fact]
 	public void GameOverAddsTheCoinsOnceAndSavesTheHighScore()
 	{
-		string prefs = RaceJobTests.Returning();
+		string prefs = Returning();
 		var shows = Shows(Host.Run("tap DailyRewardsMenu.Collect 0\n" + Garage + Go + Speed + Left + "wait 6\nshow\nwait 0.5\nshow\ntap CrashPopup.SpeedUp\nwait 0.5\nshow\n"
 			+ "wait 1.5\nshow\nwait 5\nshow\ntap GameOverMenu.IAPOnClick\nshow\ntap InappMenu.BackOnClick\ntap GameOverMenu.GarageOnClick\nshow\n"
 			+ "tap CarColourPickerMenu.BackOnClick\ntap MainMenu.StartGameOnClick\nshow", prefs));
@@ -234,7 +209,7 @@ public class RaceEndJobTests
 	{
 		string game = Go + Speed + Left + "wait 25\nshow\n";
 		string output = Host.Run(RaceJobTests.Garage + game + "tap GameOverMenu.PlayAgainOnClick\n" + game + "tap PopupPanel.YesButton\nwait 1\n"
-			+ string.Concat(Enumerable.Repeat("tap GameOverMenu.PlayAgainOnClick\n" + game, 5)), RaceJobTests.Returning());
+			+ string.Concat(Enumerable.Repeat("tap GameOverMenu.PlayAgainOnClick\n" + game, 5)), Returning());
 		var shows = Shows(output);
 		Assert.DoesNotContain("popup:", shows[0]);
 		Assert.Contains("popup: RATE US", shows[1]);
@@ -248,7 +223,7 @@ public class RaceEndJobTests
 	[Fact]
 	public void LikeButtonsOpenTheirPagesWithoutGems()
 	{
-		string output = Host.Run(Garage + Go + Speed + Left + "wait 25\ntap GameOverMenu.LikeFacebookOnClick\ntap GameOverMenu.LikeTwitterOnClick\nshow", RaceJobTests.Returning());
+		string output = Host.Run(Garage + Go + Speed + Left + "wait 25\ntap GameOverMenu.LikeFacebookOnClick\ntap GameOverMenu.LikeTwitterOnClick\nshow", Returning());
 		Assert.Contains("[phone] open https://www.facebook.com/BikeBlast", output);
 		Assert.Contains("[phone] open https://twitter.com/intent/tweet?", output);
 		Assert.Equal("10", Line(Shows(output)[0], "totalGem"));

@@ -1,13 +1,11 @@
 using System.Linq;
 using Xunit;
+using static Host;
 
 /// <summary>Issue: the shop, the settings and the popups.</summary>
 public class ShopJobTests
 {
 	const string Menu = "tap DailyRewardsMenu.Collect 0\n" + RaceJobTests.CloseBonus;
-
-	static string Line(string shown, string name) { return RaceJobTests.Line(shown, name); }
-	static string[] Shows(string output) { return RaceJobTests.Shows(output); }
 
 	[Fact]
 	public void TheShopShowsPricesSellsNothingUnpaidAndReturnsWhereItCameFrom()
@@ -15,7 +13,7 @@ public class ShopJobTests
 		string output = Host.Run(Menu + "tap MainMenu.IAPOnClick\nshow\ntap InappMenu.PurchaseCoins1\ntap InappMenu.PurchaseGems3\ntap InappMenu.PurchaseDoubeCoins\n"
 			+ "tap InappMenu.RestoreOnClick\nshow\ntap InappMenu.BackOnClick\nshow\ntap MainMenu.StartGameOnClick\ntap ModeSelect.IAPOnClick\nkey Escape\nshow\n"
 			+ "tap ModeSelect.NextOnClick\ntap AreaSelectMenu.IAPOnClick\ntap InappMenu.BackOnClick\nshow\ntap AreaSelectMenu.PlayOnClick\ntap CarColourPickerMenu.IAPOnClick\n"
-			+ "tap InappMenu.BackOnClick\nshow", RaceJobTests.Returning());
+			+ "tap InappMenu.BackOnClick\nshow", Returning());
 		var shows = Shows(output);
 		Assert.StartsWith("screen: IAPSCREEN", shows[0]);
 		string[] prices = { "$1.99", "$4.99", "$14.99", "$34.99", "$74.99" };
@@ -40,7 +38,7 @@ public class ShopJobTests
 	public void TheResourcePackPopupSendsItsPurchaseAndClosesAfterItsTween()
 	{
 		string output = Host.Run(Menu + "tap MainMenu.IAPOnClick\ntap InappMenu.ResourcePackOnClick\nwait 1\nshow\ntap ResourcePackPopup.BuyOnClick\nshow\nwait 1\nshow\n"
-			+ "tap InappMenu.ResourcePackOnClick\nwait 1\nkey Escape\nshow\nwait 1\nshow", RaceJobTests.Returning());
+			+ "tap InappMenu.ResourcePackOnClick\nwait 1\nkey Escape\nshow\nwait 1\nshow", Returning());
 		var shows = Shows(output);
 		Assert.StartsWith("screen: ResourcePackPopup", shows[0]);
 		Assert.Equal("$19.99", Line(shows[0], "price"));
@@ -54,11 +52,11 @@ public class ShopJobTests
 	[Fact]
 	public void PauseStopsTheRaceAndItsSettingsTakeEffect()
 	{
-		string prefs = RaceJobTests.Returning();
+		string prefs = Returning();
 		var shows = Shows(Host.Run(Menu + "tap MainMenu.CarColourOnClick\n" + RaceJobTests.Go + "tilt 0.02\nwait 1\nshow\ntilt 0\ntap InGameUI.PauseOnClick\nwait 2\n"
 			+ "tap InGameSettings.soundOff\ntap InGameSettings.specialFXOn\ntap InGameSettings.blurOn\ntap InGameSettings.sensitivitySlider 1.5\nshow\n"
 			+ "tap InGameSettingsMenu.CloseOnClick\nwait 1\nshow\ntilt 0.02\nwait 1\nshow\ntilt 0\nfocus false\nfocus true\nfocus false\nshow\nkey Escape\nwait 1\nshow", prefs));
-		float x0 = RaceJobTests.Car(shows[0], "x"), z0 = RaceJobTests.Car(shows[0], "z");
+		float x0 = Car(shows[0], "x"), z0 = Car(shows[0], "z");
 		Assert.Contains("sounds: MainMusic, CarEngine", shows[0]);
 		Assert.StartsWith("screen: InGameSettings", shows[1]);
 		Assert.Equal("v 1.0", Line(shows[1], "versionNumber"));
@@ -66,8 +64,8 @@ public class ShopJobTests
 		Assert.Contains("[x] specialFXOn", shows[1]);
 		Assert.Contains("[x] blurOn", shows[1]);
 		Assert.Contains("sounds: \n", shows[1]);
-		Assert.InRange(RaceJobTests.Car(shows[2], "z") - z0, 20f, 30f);
-		float x2 = RaceJobTests.Car(shows[2], "x"), x3 = RaceJobTests.Car(shows[3], "x");
+		Assert.InRange(Car(shows[2], "z") - z0, 20f, 30f);
+		float x2 = Car(shows[2], "x"), x3 = Car(shows[3], "x");
 		Assert.True(x3 - x2 > 1.8f * x0);
 		Assert.StartsWith("screen: InGameSettings", shows[4]);
 		Assert.StartsWith("screen: InGameUI", shows[5]);
@@ -82,7 +80,7 @@ public class ShopJobTests
 	public void HomeSettingsOpenOverTheMenuWithPrivacyAndConsent()
 	{
 		string output = Host.Run(Menu + "tap MainMenu.SettingsOnClick\nshow\ntap HomeSettings.soundOff\ntap InGameSettingsMenu.PrivacyOnClick\n"
-			+ "tap InGameSettingsMenu.UpdateConsentOnClick\ntap InGameSettingsMenu.CloseOnClick\nwait 1\nshow", RaceJobTests.Returning());
+			+ "tap InGameSettingsMenu.UpdateConsentOnClick\ntap InGameSettingsMenu.CloseOnClick\nwait 1\nshow", Returning());
 		var shows = Shows(output);
 		Assert.StartsWith("screen: HomeSettings", shows[0]);
 		Assert.Contains("[x] soundOn", shows[0]);
@@ -97,7 +95,7 @@ public class ShopJobTests
 	public void TheRewardsPopupOpensLikesAndAsksForAVideo()
 	{
 		string output = Host.Run(Menu + "tap MainMenu.RewardsOnClick\nshow\ntap RewardsPopup.LikeFacebookOnClick\ntap RewardsPopup.LikeTwitterOnClick\n"
-			+ "tap RewardsPopup.VideoOnClick\nshow\ntap PopupPanel.OKButton\nwait 1\nkey Escape\nshow\nwait 1\nshow", RaceJobTests.Returning());
+			+ "tap RewardsPopup.VideoOnClick\nshow\ntap PopupPanel.OKButton\nwait 1\nkey Escape\nshow\nwait 1\nshow", Returning());
 		var shows = Shows(output);
 		Assert.StartsWith("screen: RewardsScreen", shows[0]);
 		Assert.Contains("[phone] open https://www.facebook.com/ExampleGamePage/", output);
@@ -112,7 +110,7 @@ public class ShopJobTests
 	{
 		string output = Host.Run(Menu + "tap MainMenu.CarColourOnClick\ntap CarColourPickerMenu.CycleRight\ntap CarColourPickCars.UnlockCar\nwait 1\nshow\n"
 			+ "tap PopupPanel.OKButton\nframes 2\nshow\nwait 1\nshow\ntap CarColourPickerMenu.BackOnClick\ntap MainMenu.StartGameOnClick\ntap ModeSelect.NextOnClick\n"
-			+ "tap AreaSelectMenu.NightOnClick\ntap AreaSelectMenu.PurchaseArea\nwait 1\nshow\ntap PopupPanelScaleCanvas.OKButton\nwait 1\nshow", RaceJobTests.Returning());
+			+ "tap AreaSelectMenu.NightOnClick\ntap AreaSelectMenu.PurchaseArea\nwait 1\nshow\ntap PopupPanelScaleCanvas.OKButton\nwait 1\nshow", Returning());
 		var shows = Shows(output);
 		Assert.Contains("popup: Can't Afford :'( | You need 2,000 more coins", shows[0]);
 		Assert.Contains("  [OKButton]", shows[0]);
@@ -125,7 +123,7 @@ public class ShopJobTests
 		Assert.Equal(2, output.Split("[store] purchase of trafficcoin1 not completed").Length - 1);
 
 		string game = RaceJobTests.Go + RaceJobTests.Speed + RaceJobTests.Left + "wait 25\n";
-		output = Host.Run(RaceJobTests.Garage + game + "tap GameOverMenu.PlayAgainOnClick\n" + game + "wait 1\nshow\ntap PopupPanel.NoButton\nwait 1\nshow", RaceJobTests.Returning());
+		output = Host.Run(RaceJobTests.Garage + game + "tap GameOverMenu.PlayAgainOnClick\n" + game + "wait 1\nshow\ntap PopupPanel.NoButton\nwait 1\nshow", Returning());
 		shows = Shows(output);
 		Assert.Contains("popup: RATE US", shows[0]);
 		Assert.Contains("  [YesButton]", shows[0]);
@@ -139,7 +137,7 @@ public class ShopJobTests
 		string game = RaceJobTests.Go + RaceJobTests.Speed + RaceJobTests.Left + "wait 25\n";
 		string output = Host.Run(RaceJobTests.Garage + game + "tap GameOverMenu.PlayAgainOnClick\n" + game + "tap PopupPanel.NoButton\nwait 1\n"
 			+ string.Concat(Enumerable.Repeat("tap GameOverMenu.PlayAgainOnClick\n" + game, 5)) + "show\ntap AdRenderer\ntap HouseAds.PopDown\nshow",
-			RaceJobTests.Returning());
+			Returning());
 		var shows = Shows(output);
 		Assert.StartsWith("screen: HouseAd", shows[0]);
 		Assert.Contains("[AdRenderer] shows house ad Interstitial", shows[0]);
@@ -150,6 +148,6 @@ public class ShopJobTests
 	[Fact]
 	public void MoreGamesOpensTheMakersPage()
 	{
-		Assert.Contains("[phone] open market://search?q=pub:TorriRo", Host.Run(Menu + "tap MainMenu.MoreGamesOnClick", RaceJobTests.Returning()));
+		Assert.Contains("[phone] open market://search?q=pub:TorriRo", Host.Run(Menu + "tap MainMenu.MoreGamesOnClick", Returning()));
 	}
 }

@@ -1,4 +1,5 @@
 using Xunit;
+using static Host;
 
 /// <summary>Issue: the start. The host runs the game scene and the main menu works.</summary>
 public class StartJobTests
@@ -7,9 +8,9 @@ public class StartJobTests
 	public void LaunchShowsTheMainMenuWithBalancesAndCarAndSetsReminders()
 	{
 		string output = Host.Run("show\nwait 2\nshow", out string log);
-		string menu = Host.Shown(output, 0);
-		Assert.Contains("traffic: \n", Host.Shown(output, 1));
-		Assert.Matches(@"race: car Car1\(Clone\) x 0.0 z [1-9]", Host.Shown(output, 1));
+		string menu = Shows(output)[0];
+		Assert.Contains("traffic: \n", Shows(output)[1]);
+		Assert.Matches(@"race: car Car1\(Clone\) x 0.0 z [1-9]", Shows(output)[1]);
 		Assert.StartsWith("screen: MainMenu", menu);
 		Assert.Contains("coinText: 0\n", menu);
 		Assert.Contains("gemText: 10\n", menu);
@@ -26,21 +27,21 @@ public class StartJobTests
 	{
 		string prefs = Host.NewPrefs();
 		string output = Host.Run("tap MainMenu.StartGameOnClick\nframes 10\nshow\ntap PlayerCarController.Accelerate\nwait 2\nshow", prefs);
-		string first = Host.Shown(output, 0), later = Host.Shown(output, 1);
+		string first = Shows(output)[0], later = Shows(output)[1];
 		Assert.StartsWith("screen: InGameUI", first);
 		Assert.NotEqual(Line(first, "SpeedoText"), Line(later, "SpeedoText"));
 		Assert.NotEqual(Line(first, "DistanceText"), Line(later, "DistanceText"));
 		Assert.EndsWith(" miles", Line(later, "DistanceText"));
 
-		Assert.StartsWith("screen: ModeSelect", Host.Shown(Host.Run("tap MainMenu.StartGameOnClick\nshow", prefs), 0));
+		Assert.StartsWith("screen: ModeSelect", Shows(Host.Run("tap MainMenu.StartGameOnClick\nshow", prefs))[0]);
 	}
 
 	[Fact]
 	public void CarColourStartsAFirstRaceThenOpensTheGarage()
 	{
 		string prefs = Host.NewPrefs();
-		Assert.StartsWith("screen: InGameUI", Host.Shown(Host.Run("tap MainMenu.CarColourOnClick\nshow", prefs), 0));
-		Assert.StartsWith("screen: CarColourPicker", Host.Shown(Host.Run("tap MainMenu.CarColourOnClick\nshow", prefs), 0));
+		Assert.StartsWith("screen: InGameUI", Shows(Host.Run("tap MainMenu.CarColourOnClick\nshow", prefs))[0]);
+		Assert.StartsWith("screen: CarColourPicker", Shows(Host.Run("tap MainMenu.CarColourOnClick\nshow", prefs))[0]);
 	}
 
 	[Fact]
@@ -49,7 +50,7 @@ public class StartJobTests
 		string prefs = Host.NewPrefs();
 		Host.Run("tap MainMenu.StartGameOnClick", prefs);
 		string output = Host.Run("show\ntap DailyRewardsMenu.Collect 0\nshow\ntap DailyRewardsMenu.CloseButtonOnClick\nwait 1\nshow", prefs);
-		string bonus = Host.Shown(output, 0), collected = Host.Shown(output, 1), menu = Host.Shown(output, 2);
+		string bonus = Shows(output)[0], collected = Shows(output)[1], menu = Shows(output)[2];
 		Assert.StartsWith("screen: DailyBonus", bonus);
 		Assert.Contains("[Collect 0]", bonus);
 		Assert.Matches(@"TimeLeft: \d\d:\d\d:\d\d", bonus);
@@ -58,7 +59,7 @@ public class StartJobTests
 		Assert.StartsWith("screen: MainMenu", menu);
 		Assert.Contains("gemText: 11\n", menu);
 
-		string again = Host.Shown(Host.Run("show\ntap MainMenu.StartGameOnClick\nshow", prefs), 0);
+		string again = Shows(Host.Run("show\ntap MainMenu.StartGameOnClick\nshow", prefs))[0];
 		Assert.StartsWith("screen: MainMenu", again);
 		Assert.Contains("gemText: 11\n", again);
 	}
@@ -70,11 +71,5 @@ public class StartJobTests
 		Assert.Contains("overlay: LoadingOverlay\nscreen: MainMenu", output);
 		Assert.DoesNotContain("overlay", output.Substring(output.IndexOf("screen: MainMenu") + 10));
 		Assert.EndsWith("[phone] quit\n", output);
-	}
-
-	static string Line(string shown, string name)
-	{
-		foreach (var l in shown.Split('\n')) if (l.Trim().StartsWith(name + ": ")) return l.Trim().Substring(name.Length + 2);
-		return null;
 	}
 }

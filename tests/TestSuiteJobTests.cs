@@ -1,5 +1,6 @@
 using System.Linq;
 using Xunit;
+using static Host;
 
 /// <summary>Issue: the SDK test suite scene.</summary>
 public class TestSuiteJobTests
@@ -7,7 +8,7 @@ public class TestSuiteJobTests
 	static string[] Run(string script, out string output)
 	{
 		output = Host.Run(script, null, "testsuite");
-		return RaceJobTests.Shows(output);
+		return Shows(output);
 	}
 
 	[Fact]

@@ -2,6 +2,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Host;
 
 /// <summary>Issue: the timed modes, time attack and time trial.</summary>
 public class TimedModeJobTests
@@ -9,13 +10,12 @@ public class TimedModeJobTests
 	const string Go = RaceJobTests.Go, BetweenLanes = RaceJobTests.BetweenLanes, Speed = RaceJobTests.Speed;
 
 	static string Mode(string mode) { return RaceJobTests.CloseBonus + "tap MainMenu.StartGameOnClick\ntap ModeSelect." + mode + "OnClick\ntap ModeSelect.NextOnClick\ntap AreaSelectMenu.PlayOnClick\n"; }
-	static string Line(string shown, string name) { return RaceJobTests.Line(shown, name); }
 
 	[Fact]
 	public void TimeAttackCountsDownAndEachGateAddsThirtySeconds()
 	{
-		var shows = RaceJobTests.Shows(Host.Run(Mode("TimeAttack") + "tap CarColourPickerMenu.NextOnClick\nframes 2\nshow\nwait 2\nshow\ntap TutorialPopup.HideTutorualFive\n"
-			+ "tap TutorialPopup.HideTutorialThree\n" + BetweenLanes + Speed + "wait 3\nshow\nwait 17\nshow\nwait 1\nshow\nwait 1\nshow", RaceJobTests.Returning()));
+		var shows = Shows(Host.Run(Mode("TimeAttack") + "tap CarColourPickerMenu.NextOnClick\nframes 2\nshow\nwait 2\nshow\ntap TutorialPopup.HideTutorualFive\n"
+			+ "tap TutorialPopup.HideTutorialThree\n" + BetweenLanes + Speed + "wait 3\nshow\nwait 17\nshow\nwait 1\nshow\nwait 1\nshow", Returning()));
 		Assert.Contains("  TimerPanel\n", shows[0]);
 		Assert.Equal("00:29", Line(shows[0], "TimerText"));
 		Assert.Contains("gate: z 1480", shows[0]);
@@ -32,10 +32,10 @@ public class TimedModeJobTests
 	[Fact]
 	public void TimeTrialRunsOutThroughTheCrashPopupAndASaveGivesThirtySeconds()
 	{
-		string prefs = RaceJobTests.Returning();
+		string prefs = Returning();
 		string trial = Mode("TimeTrial") + "tap CarColourPickerMenu.NextOnClick\nframes 2\nshow\ntap TutorialPopup.HideTutorialFour\ntap TutorialPopup.HideTutorialThree\n"
 			+ BetweenLanes + Speed + "wait 54\nshow\n";
-		var shows = RaceJobTests.Shows(Host.Run(trial + "tap CrashPopup.ButtonSaveMeOnClick\nwait 1\nshow\nwait 30.5\nshow\nwait 5\nshow\ntap GameOverMenu.HomeOnClick\n"
+		var shows = Shows(Host.Run(trial + "tap CrashPopup.ButtonSaveMeOnClick\nwait 1\nshow\nwait 30.5\nshow\nwait 5\nshow\ntap GameOverMenu.HomeOnClick\n"
 			+ "tap MainMenu.StartGameOnClick\nshow", prefs));
 		Assert.Equal("00:59", Line(shows[0], "TimerText"));
 		Assert.DoesNotContain("gate:", shows[0]);
