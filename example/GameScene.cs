@@ -229,35 +229,41 @@ static class GameScene
 	static void DataLists()
 	{
 		var wheels = Add<WheelManager>("WheelManager");
-		wheels.WheelDataList = new WheelData[Inspector.Wheels];
-		for (int i = 0; i < Inspector.Wheels; i++)
+		wheels.WheelDataList = Items<WheelData>(wheels, Inspector.Wheels, i => "Wheel" + (i + 1), (d, i) =>
 		{
-			var d = wheels.WheelDataList[i] = Add<WheelData>("Wheel" + (i + 1), wheels.transform);
 			d.WheelId = i;
 			d.Name = "Wheel " + (i + 1);
 			d.CoinPrice = Inspector.WheelCoins[i];
 			d.GemPrice = Inspector.WheelGems[i];
-		}
+		});
 		var colours = Add<ColorManager>("ColorManager");
-		colours.ColorDataList = new ColorData[Inspector.Colours];
-		for (int i = 0; i < Inspector.Colours; i++)
+		colours.ColorDataList = Items<ColorData>(colours, Inspector.Colours, i => "Colour" + i, (d, i) =>
 		{
-			var d = colours.ColorDataList[i] = Add<ColorData>("Colour" + i, colours.transform);
 			d.ColorId = i;
 			d.CoinPrice = Inspector.ColourCoins[i];
 			d.GemPrice = Inspector.ColourGems[i];
-		}
+		});
 		var decals = Add<DecalManager>("DecalManager");
-		decals.DecalDataList = new DecalData[Inspector.Decals];
-		for (int i = 0; i < Inspector.Decals; i++)
+		decals.DecalDataList = Items<DecalData>(decals, Inspector.Decals, i => "Decal" + i, (d, i) =>
 		{
-			var d = decals.DecalDataList[i] = Add<DecalData>("Decal" + i, decals.transform);
 			d.DecalID = i;
 			d.Name = "Decal " + i;
 			d.CoinPrice = Inspector.DecalCoins[i];
 			d.GemPrice = Inspector.DecalGems[i];
 			d.DecalSprite = new Sprite { name = "Decal" + i };
+		});
+	}
+
+	/// <summary>count children of owner, each with a T set by set(item, i).</summary>
+	static T[] Items<T>(Component owner, int count, System.Func<int, string> name, System.Action<T, int> set) where T : Component
+	{
+		var items = new T[count];
+		for (int i = 0; i < count; i++)
+		{
+			items[i] = Add<T>(name(i), owner.transform);
+			set(items[i], i);
 		}
+		return items;
 	}
 
 	/// <summary>The in-game screen: its own object is its panel, with the pedals, NOS, hints and score texts.</summary>
@@ -491,53 +497,46 @@ static class GameScene
 		Button(palette.transform, pick, "SaveColour");
 		Button(palette.transform, pick, "PurchaseColorCustom", Inspector.Colours - 1);
 
-		var swatchGroup = Add<ToggleGroup>("Swatches", menus[0]);
-		var circles = System.Array.CreateInstance(typeof(CarColourPickCars).GetNestedType("ColourCircle", System.Reflection.BindingFlags.NonPublic), Inspector.Colours);
-		for (int i = 0; i < Inspector.Colours; i++)
+		Rows(pick, "colourCircles", Add<ToggleGroup>("Swatches", menus[0]), Inspector.Colours, i => "Swatch" + i, "PickColour", "CircleToggle", (circle, toggle, i) =>
 		{
-			var toggle = Wire(Toggle(swatchGroup.transform, "Swatch" + i, swatchGroup, false), pick, "PickColour", i);
-			var circle = System.Activator.CreateInstance(circles.GetType().GetElementType());
-			Set(circle, "CircleToggle", toggle);
 			Set(circle, "CircleId", i);
 			var sprite = Add<Image>("Colour", toggle.transform);
 			sprite.color = Inspector.Swatches[i];
 			Set(circle, "CircleSprite", sprite);
 			Set(circle, i == Inspector.Colours - 1 ? "RainbowCircle" : "Padlock", Obj(i == Inspector.Colours - 1 ? "Rainbow" : "Padlock", toggle.transform));
-			circles.SetValue(circle, i);
-		}
-		Set(pick, "colourCircles", circles);
-
-		var wheelGroup = Add<ToggleGroup>("WheelButtons", menus[1]);
-		var wheels = System.Array.CreateInstance(typeof(CarColourPickCars).GetNestedType("WheelButton", System.Reflection.BindingFlags.NonPublic), Inspector.Wheels);
-		for (int i = 0; i < Inspector.Wheels; i++)
-		{
-			var toggle = Wire(Toggle(wheelGroup.transform, "Wheel" + (i + 1), wheelGroup, false), pick, "PickWheels", i);
-			var button = System.Activator.CreateInstance(wheels.GetType().GetElementType());
-			Set(button, "WheelToggle", toggle);
-			Set(button, "Padlock", Obj("Padlock", toggle.transform));
-			wheels.SetValue(button, i);
-		}
-		Set(pick, "wheelButtons", wheels);
-
+		});
+		Rows(pick, "wheelButtons", Add<ToggleGroup>("WheelButtons", menus[1]), Inspector.Wheels, i => "Wheel" + (i + 1), "PickWheels", "WheelToggle",
+			(button, toggle, i) => Set(button, "Padlock", Obj("Padlock", toggle.transform)));
 		var decalGroup = Add<ToggleGroup>("DecalButtons", menus[2]);
 		decalGroup.allowSwitchOff = true;
-		var decals = System.Array.CreateInstance(typeof(CarColourPickCars).GetNestedType("DecalButton", System.Reflection.BindingFlags.NonPublic), Inspector.Decals);
-		for (int i = 0; i < Inspector.Decals; i++)
+		Rows(pick, "decals", decalGroup, Inspector.Decals, i => "Decal" + i, "PickRoofDecal", "DecalToggle", (button, toggle, i) =>
 		{
-			var toggle = Wire(Toggle(decalGroup.transform, "Decal" + i, decalGroup, false), pick, "PickRoofDecal", i);
-			var button = System.Activator.CreateInstance(decals.GetType().GetElementType());
-			Set(button, "DecalToggle", toggle);
 			Set(button, "Padlock", Obj("Padlock", toggle.transform));
 			Set(button, "CoinPrice", Inspector.DecalCoins[i]);
 			Set(button, "GemPrice", Inspector.DecalGems[i]);
-			decals.SetValue(button, i);
-		}
-		Set(pick, "decals", decals);
+		});
 
 		var upgrades = Add<CarUpgrades>("CarUpgrades", menus[3]);
 		Set(menu, "carUpgrades", upgrades);
 		Set(upgrades, "carPick", pick);
 		Buttons(upgrades.transform, upgrades, "PowerUpOnClick", "HandlingUpOnClick", "BrakeUpOnClick", "NitroUpOnClick");
+	}
+
+	/// <summary>One toggle per row in a group, each wired to handler(i), and the garage's array field of rows holding them.</summary>
+	static void Rows(CarColourPickCars pick, string field, ToggleGroup group, int count, System.Func<int, string> name, string handler, string toggleField,
+		System.Action<object, Toggle, int> fill)
+	{
+		var rowType = typeof(CarColourPickCars).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).FieldType.GetElementType();
+		var rows = System.Array.CreateInstance(rowType, count);
+		for (int i = 0; i < count; i++)
+		{
+			var toggle = Wire(Toggle(group.transform, name(i), group, false), pick, handler, i);
+			var row = System.Activator.CreateInstance(rowType);
+			Set(row, toggleField, toggle);
+			fill(row, toggle, i);
+			rows.SetValue(row, i);
+		}
+		Set(pick, field, rows);
 	}
 
 	/// <summary>The two popups, on active objects so FindObjectOfType finds them.</summary>
