@@ -199,7 +199,7 @@ public class DailyRewardsMenu : MonoBehaviour, MenuInterface {
         Save();
     }
 
-    private float m_PreviousSecond = 0;
+    private float m_PreviousSecond = float.NaN;
 
     private void SetTimeRemainingText() {
         // Only the seconds component is compared, so labels refresh about once per second instead
