@@ -138,8 +138,8 @@ static class Program
 		if (top is InGameUI || top is MainMenu) PrintRace();
 		var sounds = UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && !a.mute && a.volume > 0).Select(a => a.clip.name);
 		Console.Out.WriteLine("sounds: " + string.Join(", ", sounds));
-		PrintPopup(PopupPanel.Instance, "popup");
-		PrintPopup(PopupPanelScaleCanvas.Instance, "popup");
+		PrintPopup(PopupPanel.Instance);
+		PrintPopup(PopupPanelScaleCanvas.Instance);
 	}
 
 	/// <summary>The race the in-game screen shows: the car, the road pieces out and the traffic, from the game's own lists.</summary>
@@ -164,10 +164,10 @@ static class Program
 		}
 	}
 
-	static void PrintPopup(MonoBehaviour popup, string label)
+	static void PrintPopup(MonoBehaviour popup)
 	{
 		if (popup == null || !Kit.Get<bool>(popup, "IsShowing")) return;
-		Console.Out.WriteLine(label + ": " + Kit.Get<Text>(popup, "Title").text + " | " + Kit.Get<Text>(popup, "Description").text.Replace("\n", " "));
+		Console.Out.WriteLine("popup: " + Kit.Get<Text>(popup, "Title").text + " | " + Kit.Get<Text>(popup, "Description").text.Replace("\n", " "));
 		Print(Kit.Get<GameObject>(popup, "ModalPanelObject"), "  ");
 	}
 

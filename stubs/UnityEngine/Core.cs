@@ -23,7 +23,6 @@ namespace UnityEngine
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static readonly HashSet<int> buttons = new HashSet<int>();
 
@@ -38,7 +37,7 @@ namespace UnityEngine
 
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool GetKey(KeyCode key) { return held.Contains(key) || down.Contains(key); }
+		public static bool GetKey(KeyCode key) { return down.Contains(key); }
 		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
 		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 		public static bool GetMouseButton(int button) { return buttons.Contains(button); }

@@ -32,7 +32,11 @@ namespace UnityEngine
 		}
 
 		internal static void Register(GameObject go) { objects.Add(go); }
-		internal static void Track(Component c) { if (c is MonoBehaviour mb) behaviours.Add(mb); }
+		internal static void Track(Component c)
+		{
+			if (c is MonoBehaviour mb) behaviours.Add(mb);
+			else if (c is Collider col) Physics.Track(col);
+		}
 		internal static bool NeedsRect(Type t)
 		{
 			return typeof(UI.Graphic).IsAssignableFrom(t) || typeof(UI.Selectable).IsAssignableFrom(t) || t == typeof(Canvas);

@@ -69,12 +69,16 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		static readonly List<Collider> all = new List<Collider>();
 		static readonly List<Collider> colliders = new List<Collider>();
+
+		internal static void Track(Collider c) { all.Add(c); }
 
 		static List<Collider> Active()
 		{
+			all.RemoveAll(c => c.destroyed);
 			colliders.Clear();
-			foreach (var c in Object.FindObjectsOfType<Collider>()) if (c.Active) colliders.Add(c);
+			foreach (var c in all) if (c.Active) colliders.Add(c);
 			return colliders;
 		}
 
