@@ -142,7 +142,8 @@ public class AreaSelectMenu : MonoBehaviour, MenuInterface
         }
         // Refreshes the selected time of day again after the loop over every entry. Each entry
         // drives its own padlock and buy button, so only the selected one's state is re-applied.
-        TimeOfDays[weatherType].CheckUnlocked((int)RoadSpawner.AreaTypeToCheckAgainst);
+        // The weather takes the selected time only where it is unlocked for the area, else day.
+        ClimateController.Instance.SetWeatherType(TimeOfDays[weatherType].CheckUnlocked((int)RoadSpawner.AreaTypeToCheckAgainst) ? weatherType : 0);
     }
 
     public void CheckAllAreaUnlock()
@@ -312,6 +313,8 @@ public class AreaSelectMenu : MonoBehaviour, MenuInterface
     public void PlayOnClick()
     {
         MenuManager.Instance.ShowMenu("CarColourPicker", true);
+        // The garage shows itself by day; the race then runs at the time chosen here.
+        CheckTimeOfDays();
     }
 
     public void IAPOnClick()

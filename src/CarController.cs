@@ -774,7 +774,7 @@ public partial class CarController : MonoBehaviour {
         for (int i = -1; i <= 1; i++)
         {
             Vector3 origin = CarToControl.CarBody.position + Vector3.up * TIME_BETWEEN_HAZARD_BLINK
-                + CarToControl.ForwardVector * (i * CarToControl.Extents.z);
+                + CarToControl.ForwardVector * (i * CarToControl.Extents.z / 2);
             if (Physics.Raycast(origin, side, 4 + distanceToSideSwipe))
             {
                 return false;

@@ -265,9 +265,8 @@ public class DailyRewardsMenu : MonoBehaviour, MenuInterface {
     }
 
     public void CheckForCollectReset() {
-        // Uses the Seconds component, not the total elapsed time, so this passes whenever the
-        // seconds part is 0 or above 10.
-        if ((System.DateTime.Now - timeOfLastCheck).Seconds > 10 || (System.DateTime.Now - timeOfLastCheck).Seconds == 0) {
+        // Checks again only once more than 10 seconds have passed since the last check.
+        if ((System.DateTime.Now - timeOfLastCheck).TotalSeconds > 10 || (System.DateTime.Now - timeOfLastCheck).TotalSeconds == 0) {
 
             // A change in day or month counts as a new day and advances the streak by one.
             if (System.DateTime.Now.Date.Day != timeOfLastCheck.Date.Day || System.DateTime.Now.Date.Month != timeOfLastCheck.Date.Month) {

@@ -49,10 +49,12 @@ public class InGameUI : MonoBehaviour, MenuInterface {
 
 	public void HomeOnClick()
 	{
-		// The camera is reset and the menu hidden before the game is cleared.
+		// As the game over screen's Home: the game is cleared and its sounds stopped before the
+		// main menu starts its own race.
 		CameraController.Instance.SetCamera (false);
-		MenuManager.Instance.HideMenu();
 		GameManager.Instance.ClearGame();
+		GameAudioController.StopSFX();
+		MenuManager.Instance.PopBackToMenuId("MainMenu");
 	}
 
 	public void PauseOnClick()

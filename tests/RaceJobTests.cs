@@ -58,13 +58,18 @@ public class RaceJobTests
 
 		// One race earns the coins and the gem of the night in the country.
 		Host.Run(Garage + CrashRun + "tap GameOverMenu.HomeOnClick", prefs);
-		shows = Shows(Host.Run(CloseBonus + toArea + "tap AreaSelectMenu.CountryOnClick\ntap AreaSelectMenu.NightOnClick\nshow\ntap AreaSelectMenu.PurchaseArea\nshow", prefs));
+		shows = Shows(Host.Run(CloseBonus + toArea + "tap AreaSelectMenu.CountryOnClick\ntap AreaSelectMenu.NightOnClick\nshow\ntap AreaSelectMenu.PurchaseArea\nshow\n"
+			+ "tap AreaSelectMenu.PlayOnClick\n" + Go + "show", prefs));
 		Assert.Contains("    NightPadlock\n", shows[0]);
 		Assert.Equal("20", Line(shows[0], "NightPrice"));
 		Assert.Equal((Number(shows[0], "coinText") - 20).ToString(), Line(shows[1], "coinText"));
 		Assert.Equal("9", Line(shows[1], "gemText"));
 		Assert.DoesNotContain("NightPadlock", shows[1]);
-		Assert.DoesNotContain("NightPadlock", Shows(Host.Run(CloseBonus + toArea + "tap AreaSelectMenu.NightOnClick\nshow", prefs))[0]);
+		Assert.Contains(" lights on", shows[2]);
+		shows = Shows(Host.Run(CloseBonus + toArea + "tap AreaSelectMenu.NightOnClick\nshow\ntap AreaSelectMenu.CityOnClick\ntap AreaSelectMenu.PlayOnClick\n" + Go + "show", prefs));
+		Assert.DoesNotContain("NightPadlock", shows[0]);
+		Assert.DoesNotContain("SnowParticles", shows[0]);
+		Assert.DoesNotContain(" lights on", shows[1]);
 	}
 
 	[Fact]
@@ -126,6 +131,10 @@ public class RaceJobTests
 		Assert.Contains(" lights on", shows[7]);
 		Assert.Matches("sounds: .*Horn", shows[7]);
 		Assert.DoesNotContain(" lights on", shows[8]);
+
+		// The horn moves the sedan 27 units ahead in the car's lane.
+		shows = Shows(Host.Run(Garage + Go + Speed + Left + "wait 3.7\ntap PlayerCarController.Horn\nframes 2\nshow", Returning()));
+		Assert.Matches(@"traffic: Sedan\(Clone\) x -2\.4 z \d+ speed [\d.]+ changing lanes", shows[0]);
 	}
 }
 

@@ -27,6 +27,43 @@ public class RuleTests
 		Assert.Equal(10, PlayerData.Gems);
 		Assert.Equal(0, PlayerData.Coins);
 	}
+
+	[Fact]
+	public void TrafficChangesLaneOnlyWhereNoCarRunsBesideItFromRearToFront()
+	{
+		GameManager.Instance = new GameObject("GameManager").AddComponent<GameManager>();
+		var go = new GameObject("Truck");
+		go.transform.position = new Vector3(1.6f, 0, 100);
+		var truck = go.AddComponent<Car>();
+		truck.CarBody = truck.CarBodyForRotation = truck.CarBodyForLean = go.transform;
+		truck.Extents = new Vector3(2.1f, 2.6f, 8);
+		truck.ForwardVector = Vector3.forward;
+		truck.Wheels = new Transform[0];
+		truck.CurrentLane = 2;
+		var controller = go.AddComponent<CarController>();
+		controller.CarToControl = truck;
+		var beside = new Transform[2];
+		for (int i = 0; i < 2; i++)
+		{
+			var box = new GameObject("Sedan").AddComponent<BoxCollider>();
+			box.size = new Vector3(2, 1.4f, 4.4f);
+			beside[i] = box.transform;
+		}
+
+		// Sedans beside the truck's front half in both lanes: it stays.
+		beside[0].position = new Vector3(-2.4f, 0, 104);
+		beside[1].position = new Vector3(5.6f, 0, 104);
+		truck.ShouldChangeLane = true;
+		controller.OnUpdate();
+		Assert.False(truck.IsChangingLane);
+
+		// Sedans just ahead of its front: the lane is free.
+		beside[0].position = new Vector3(-2.4f, 0, 107);
+		beside[1].position = new Vector3(5.6f, 0, 107);
+		truck.ShouldChangeLane = true;
+		controller.OnUpdate();
+		Assert.True(truck.IsChangingLane);
+	}
 }
 
 public class CarDataRuleTests

@@ -92,17 +92,18 @@ public class ShopJobTests
 	}
 
 	[Fact]
-	public void TheRewardsPopupOpensLikesAndAsksForAVideo()
+	public void TheRewardsPopupOpensLikesAndHidesItsVideoButton()
 	{
 		string output = Host.Run(Menu + "tap MainMenu.RewardsOnClick\nshow\ntap RewardsPopup.LikeFacebookOnClick\ntap RewardsPopup.LikeTwitterOnClick\n"
-			+ "tap RewardsPopup.VideoOnClick\nshow\ntap PopupPanel.OKButton\nwait 1\nkey Escape\nshow\nwait 1\nshow", Returning());
+			+ "tap RewardsPopup.VideoOnClick\nkey Escape\nshow\nwait 1\nshow", Returning());
 		var shows = Shows(output);
 		Assert.StartsWith("screen: RewardsScreen", shows[0]);
+		Assert.DoesNotContain("[VideoOnClick]", shows[0]);
 		Assert.Contains("[phone] open https://www.facebook.com/ExampleGamePage/", output);
-		Assert.Contains("popup: VIDEO ADVERT | No Video Available, please try again later.", shows[1]);
-		Assert.StartsWith("screen: RewardsScreen", shows[2]);
-		Assert.StartsWith("screen: MainMenu", shows[3]);
-		Assert.Equal("11", Line(shows[3], "gemText"));
+		Assert.Contains("no visible control RewardsPopup.VideoOnClick", output);
+		Assert.StartsWith("screen: RewardsScreen", shows[1]);
+		Assert.StartsWith("screen: MainMenu", shows[2]);
+		Assert.Equal("11", Line(shows[2], "gemText"));
 	}
 
 	[Fact]
@@ -141,7 +142,7 @@ public class ShopJobTests
 		var shows = Shows(output);
 		Assert.StartsWith("screen: HouseAd", shows[0]);
 		Assert.Contains("[AdRenderer] shows house ad Interstitial", shows[0]);
-		Assert.Contains("[phone] open market://details?id=com.example.housead.interstitial", output);
+		Assert.Equal(1, output.Split("[phone] open market://details?id=com.example.housead.interstitial").Length - 1);
 		Assert.StartsWith("screen: GameOver", shows[1]);
 	}
 

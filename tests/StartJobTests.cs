@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 using static Host;
 
@@ -7,7 +10,7 @@ public class StartJobTests
 	[Fact]
 	public void LaunchShowsTheMainMenuWithBalancesAndCarAndSetsReminders()
 	{
-		string output = Host.Run("show\nwait 2\nshow", out string log);
+		string output = Host.Run("show\nwait 2\nshow", out string log, Path.GetTempFileName());
 		string menu = Shows(output)[0];
 		Assert.Contains("traffic: \n", Shows(output)[1]);
 		Assert.Matches(@"race: car Car1\(Clone\) x 0.0 z [1-9]", Shows(output)[1]);
@@ -26,12 +29,16 @@ public class StartJobTests
 	public void FirstPlayStartsARaceAndLaterPlaysOpenTheModeSelect()
 	{
 		string prefs = Host.NewPrefs();
-		string output = Host.Run("tap MainMenu.StartGameOnClick\nframes 10\nshow\ntap PlayerCarController.Accelerate\nwait 2\nshow", prefs);
-		string first = Shows(output)[0], later = Shows(output)[1];
+		string output = Host.Run("tap MainMenu.StartGameOnClick\nframes 10\nshow\ntap PlayerCarController.Accelerate\nwait 2\nshow\n"
+			+ "tap InGameUI.HomeOnClick\ntap DailyRewardsMenu.CloseButtonOnClick\nwait 1\nshow", prefs);
+		string first = Shows(output)[0], later = Shows(output)[1], home = Shows(output)[2];
 		Assert.StartsWith("screen: InGameUI", first);
 		Assert.NotEqual(Line(first, "SpeedoText"), Line(later, "SpeedoText"));
 		Assert.NotEqual(Line(first, "DistanceText"), Line(later, "DistanceText"));
 		Assert.EndsWith(" miles", Line(later, "DistanceText"));
+		Assert.StartsWith("screen: MainMenu", home);
+		Assert.Matches("tiles: Tile", home);
+		Assert.DoesNotContain("CarEngine", home);
 
 		Assert.StartsWith("screen: ModeSelect", Shows(Host.Run("tap MainMenu.StartGameOnClick\nshow", prefs))[0]);
 	}
@@ -62,6 +69,15 @@ public class StartJobTests
 		string again = Shows(Host.Run("show\ntap MainMenu.StartGameOnClick\nshow", prefs))[0];
 		Assert.StartsWith("screen: MainMenu", again);
 		Assert.Contains("gemText: 11\n", again);
+
+		// Back the next day, at 2 seconds past the minute of the last check: day 2 is offered.
+		var saved = JsonNode.Parse(File.ReadAllText(prefs));
+		foreach (string key in new[] { "TimeOfLastCheck", "StartingDate" })
+			saved[key][1] = (DateTime.Parse((string)saved[key][1]) - new TimeSpan(24, 0, 2)).ToString();
+		File.WriteAllText(prefs, saved.ToJsonString());
+		string nextDay = Shows(Host.Run("show", prefs))[0];
+		Assert.Contains("[Collect 1]", nextDay);
+		Assert.DoesNotContain("[Collect 0]", nextDay);
 	}
 
 	[Fact]

@@ -24,12 +24,13 @@ public class TestSuiteJobTests
 	[Fact]
 	public void VideoNetworksSetUpAndAskForAds()
 	{
-		var shows = Run("gui AdColony\ngui Init\nshow\ngui Show Video\ngui Main Menu\ngui HeyZap\ngui Init\ngui Show Video\nshow\ngui Main Menu\n"
+		var shows = Run("gui AdColony\ngui Show Video\ngui Init\nshow\ngui Show Video\ngui Main Menu\ngui HeyZap\ngui Init\ngui Show Video\nshow\ngui Main Menu\n"
 			+ "gui FacebookAds\ngui Init\ngui Show Advert\nshow", out string output);
 		Assert.Contains("label: Setup complete", shows[0]);
 		Assert.Contains("button: Show Video", shows[0]);
 		Assert.DoesNotContain("button: Init", shows[0]);
-		Assert.Contains("[adcolony] video requested", output);
+		Assert.Contains("no button Show Video", output);
+		Assert.Equal(1, output.Split("[adcolony] video requested").Length - 1);
 		Assert.Contains("[heyzap] video requested", output);
 		Assert.Contains("[facebookads] interstitial requested", output);
 		Assert.Matches(@"label: ad display request at \d+:\d\d:\d\d", shows[2]);
