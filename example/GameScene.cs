@@ -273,7 +273,8 @@ static class GameScene
 		ui.Panel = ui.gameObject;
 		var t = ui.transform;
 		Buttons(t, ui, "PauseOnClick", "HomeOnClick");
-		Buttons(t, player, "Accelerate", "AccelerateUp", "Break", "BreakUp", "Horn");
+		Buttons(t, player, "Accelerate", "AccelerateUp", "Break", "BreakUp");
+		Wire(Button(t, player, "Horn"), game, "ForceLaneChange");
 		Set(player, "nosButton", Wire(Add<Button>("nosButton", t), player, "ActivateNOS"));
 		Set(player, "nosImage", Add<Image>("nosImage", t));
 		ui.multiplierController = Add<MultiplierTextController>("MultiplierText", t);
@@ -325,6 +326,7 @@ static class GameScene
 		var areas = Add<AreaSelectMenu>("AreaSelect");
 		areas.MenuPanel = Obj("MenuPanel", areas.transform, false);
 		areas.RoadSpawner = roads;
+		Set(areas, "SnowParticles", Obj("SnowParticles", areas.transform, false));
 		Buttons(areas.MenuPanel.transform, areas, "CountryOnClick", "DesertOnClick", "CityOnClick", "WinterOnClick", "DayOnClick", "AfternoonOnClick", "NightOnClick", "PlayOnClick", "BackOnClick", "IAPOnClick");
 		areas.TimeOfDays = new AreaSelectMenu.TimeOfDay[3];
 		string[] times = { "Day", "Afternoon", "Night" };
@@ -393,7 +395,8 @@ static class GameScene
 
 		var rewards = Add<RewardsPopup>("RewardsScreen");
 		rewards.MenuPanel = Obj("MenuPanel", rewards.transform, false);
-		Buttons(rewards.MenuPanel.transform, rewards, "CloseOnClick", "LikeFacebookOnClick", "LikeTwitterOnClick", "VideoOnClick");
+		Buttons(rewards.MenuPanel.transform, rewards, "CloseOnClick", "LikeFacebookOnClick", "LikeTwitterOnClick");
+		Set(rewards, "WatchVideoButton", Button(rewards.MenuPanel.transform, rewards, "VideoOnClick").gameObject);
 
 		var houseAd = Add<HouseAds>("HouseAd");
 		houseAd.MenuPanel = Obj("MenuPanel", houseAd.transform, false);
@@ -402,7 +405,6 @@ static class GameScene
 		renderer.image = renderer.gameObject.AddComponent<RawImage>();
 		renderer.slotName = "Interstitial";
 		Set(houseAd, "adRenderer", renderer);
-		Wire(renderer.GetComponent<Button>(), renderer, "Click");
 		Buttons(houseAd.MenuPanel.transform, houseAd, "PopDown");
 
 		var pack = Add<ResourcePackPopup>("ResourcePackPopup");

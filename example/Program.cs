@@ -55,7 +55,11 @@ static class Program
 			case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); Frames(1); break;
 			case "mouse": Input.mousePosition = new Vector3(Number(w[1]), Number(w[2]), 0); break;
 			case "drag": Drag(Number(w[1]), Number(w[2])); break;
-			case "gui": GUILayout.Click(string.Join(" ", w.Skip(1))); Frames(2); break;
+			case "gui":
+				string label = string.Join(" ", w.Skip(1));
+				if (!GUILayout.Click(label)) Console.Out.WriteLine("no button " + label);
+				Frames(2);
+				break;
 			case "focus": EngineLoop.Step(FrameTime, () => EngineLoop.SetFocus(bool.Parse(w[1]))); break;
 			case "tap": EngineLoop.Step(FrameTime, () => Tap(w[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null)); break;
 			case "show": Show(); break;
@@ -72,8 +76,7 @@ static class Program
 		Input.SetMouseButton(0, true);
 		Input.SetAxis("Mouse X", dx);
 		Input.SetAxis("Mouse Y", dy);
-		EngineLoop.SendPointerMessage(stand.gameObject, "OnMouseDrag");
-		Frames(1);
+		EngineLoop.Step(FrameTime, () => EngineLoop.SendPointerMessage(stand.gameObject, "OnMouseDrag"));
 		Input.SetAxis("Mouse X", 0);
 		Input.SetAxis("Mouse Y", 0);
 		Input.SetMouseButton(0, false);

@@ -133,7 +133,8 @@ namespace UnityEngine
 		{
 			file = path;
 			values.Clear();
-			if (path == null || !File.Exists(path)) return;
+			// No file, or an empty one, is nothing saved yet.
+			if (path == null || !File.Exists(path) || new FileInfo(path).Length == 0) return;
 			var saved = JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(path));
 			foreach (var kv in saved)
 			{

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: GUILayout, for the SDK test suite. A pass records the labels
 // and buttons drawn; a button the player clicked returns true once on the next pass.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -22,8 +23,13 @@ namespace UnityEngine
 
 		/// <summary>What the last pass drew, one line a control: "label: X" or "button: X".</summary>
 		public static IReadOnlyList<string> Drawn { get; private set; } = new List<string>();
-		/// <summary>The player clicked the button with this label; the next pass returns true for it once.</summary>
-		public static void Click(string label) { clicks.Add(label); }
+		/// <summary>The player clicked the button with this label, if the last pass drew it; the next pass returns true for it once.</summary>
+		public static bool Click(string label)
+		{
+			if (!Drawn.Contains("button: " + label)) return false;
+			clicks.Add(label);
+			return true;
+		}
 
 		internal static void BeginPass() { drawing = new List<string>(); }
 		internal static void EndPass() { if (drawing.Count > 0) Drawn = drawing; }
