@@ -119,7 +119,6 @@ public class AreaSelectMenu : MonoBehaviour, MenuInterface
 
         CameraController.Instance.SetCamera(false);
         MenuPanel.SetActive(true);
-        ClimateController.Instance.SetWeatherType(weatherType);
 
         coinText.text = PlayerData.Coins.ToString("N0");
         gemText.text = PlayerData.Gems.ToString("N0");
