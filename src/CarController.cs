@@ -815,7 +815,7 @@ public partial class CarController : MonoBehaviour {
                         {
                             StartCoroutine(IndicateAndMove(randomCheckLane == 0));
                             // CurrentLane changes as soon as the move starts, before the car has
-                            // moved, and before any later abort.
+                            // moved; an abort or a move back restores it.
                             CarToControl.CurrentLane -= 1;
                             // Change lane to left           
                         }
@@ -917,14 +917,17 @@ public partial class CarController : MonoBehaviour {
                         // Force a quick escape of the method
                         time = 4f;
                         // An abort within the first 0.5 seconds, before any sideways motion
-                        // starts, leaves the car in place. Its indicators are cleared here because
-                        // the cleanup after the loop is skipped.
+                        // starts, leaves the car in place, back in its old lane. Its indicators
+                        // and the lane-change flag are cleared here because the cleanup after the
+                        // loop is skipped.
+                        CarToControl.CurrentLane -= (int)moveMod;
                         if (CarToControl.LeftIndicator != null && CarToControl.RightIndicator != null)
                         {
                             // just turn them both off and they will turn back and forth accordingly next frame
                             CarToControl.RightIndicator.SetActive(false);
                             CarToControl.LeftIndicator.SetActive(false);
                         }
+                        CarToControl.IsChangingLane = false;
                         yield break;
                     }
                     // Ahways do the progress back part so as not to cause micro jumps
@@ -935,6 +938,7 @@ public partial class CarController : MonoBehaviour {
                         // units return the car to its start.
                         isMovingBack = true;
                         moveMod *= -1;
+                        CarToControl.CurrentLane += (int)moveMod;
                         distanceMoved = 4 - distanceMoved;
                         if (CarToControl.CarBody.localRotation.eulerAngles.y > 90)
                         {

@@ -32,6 +32,7 @@ public class RuleTests
 	public void TrafficChangesLaneOnlyWhereNoCarRunsBesideItFromRearToFront()
 	{
 		GameManager.Instance = new GameObject("GameManager").AddComponent<GameManager>();
+		GameManager.Instance.enabled = false;
 		var go = new GameObject("Truck");
 		go.transform.position = new Vector3(1.6f, 0, 100);
 		var truck = go.AddComponent<Car>();
@@ -63,6 +64,26 @@ public class RuleTests
 		truck.ShouldChangeLane = true;
 		controller.OnUpdate();
 		Assert.True(truck.IsChangingLane);
+
+		// A car moves in beside it before it has moved: the change is called off, and it may try again.
+		beside[0].position = new Vector3(-2.4f, 0, 104);
+		beside[1].position = new Vector3(5.6f, 0, 104);
+		EngineLoop.Step(1 / 60f);
+		Assert.False(truck.IsChangingLane);
+		Assert.Equal(2, truck.CurrentLane);
+
+		// One moves in after a second: the truck goes back, and it is in its old lane again.
+		beside[0].position = new Vector3(-2.4f, 0, 107);
+		beside[1].position = new Vector3(5.6f, 0, 107);
+		truck.ShouldChangeLane = true;
+		controller.OnUpdate();
+		for (int i = 0; i < 60; i++) EngineLoop.Step(1 / 60f);
+		beside[0].position = new Vector3(-2.4f, 0, 104);
+		beside[1].position = new Vector3(5.6f, 0, 104);
+		for (int i = 0; i < 600 && truck.IsChangingLane; i++) EngineLoop.Step(1 / 60f);
+		Assert.False(truck.IsChangingLane);
+		Assert.Equal(1.6f, go.transform.position.x, 3);
+		Assert.Equal(2, truck.CurrentLane);
 	}
 }
 
