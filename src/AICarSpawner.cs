@@ -259,10 +259,7 @@ public class AICarSpawner : MonoBehaviour
 				car.rigidbody.angularVelocity = Vector3.zero;
 				car.rigidbody.velocity = Vector3.zero;
 				car.gameObject.SetActive(false);
-				if(i >0) 
-				{
-					i--;
-				}	
+				i--;
 			}
 		}
 	}
@@ -368,11 +365,11 @@ public class AICarSpawner : MonoBehaviour
 							ActiveCarListSameWay.Add(newCar);
 							newCar.CurrentLane = i;
 							newCar.CarBody.rotation = Quaternion.Euler(new Vector3(0,0,0));
-							float newSpeed = Random.Range(newCar.OncomingMinSpeed, newCar.OncomingMaxSpeed);
+							float newSpeed = Random.Range(newCar.SameWayMinSpeed, newCar.SameWayMaxSpeed);
 							
 							for(int j =0; j < 10 && Mathf.Abs(newSpeed - prevSpeed) < 0.1f; j++) 
 							{
-								newSpeed = Random.Range(newCar.OncomingMinSpeed, newCar.OncomingMaxSpeed);
+								newSpeed = Random.Range(newCar.SameWayMinSpeed, newCar.SameWayMaxSpeed);
 							} 
 							prevSpeed = newSpeed; 
 							

@@ -9,7 +9,7 @@ public class GarageJobTests
 {
 	static string richPrefs;
 
-	/// <summary>A fresh copy of the progress of a player who has raced thirteen times and holds a few thousand coins.</summary>
+	/// <summary>A fresh copy of the progress of a player who has raced fifteen times and holds a few thousand coins.</summary>
 	static string Rich()
 	{
 		lock (typeof(GarageJobTests))
@@ -19,7 +19,7 @@ public class GarageJobTests
 				richPrefs = Returning();
 				string race = RaceJobTests.Go + RaceJobTests.BetweenLanes + RaceJobTests.Speed + "wait 60\ntilt 0.3\nframes 12\ntilt 0\nwait 30\n"
 					+ "tap PopupPanel.NoButton\ntap HouseAds.PopDown\nwait 1\ntap GameOverMenu.PlayAgainOnClick\n";
-				Host.Run("tap DailyRewardsMenu.Collect 0\n" + RaceJobTests.Garage + string.Concat(Enumerable.Repeat(race, 13)), richPrefs);
+				Host.Run("tap DailyRewardsMenu.Collect 0\n" + RaceJobTests.Garage + string.Concat(Enumerable.Repeat(race, 15)), richPrefs);
 			}
 			string copy = Host.NewPrefs();
 			File.Copy(richPrefs, copy);

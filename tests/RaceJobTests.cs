@@ -165,7 +165,7 @@ public class RaceEndJobTests
 	public void ACrashIsSavedWithDoublingGemsUntilTheyRunOut()
 	{
 		var shows = Shows(Host.Run(Garage + Go + Speed + Left + "wait 6\nshow\ntap CrashPopup.ButtonSaveMeOnClick\nwait 1\nshow\n" + Right
-			+ "wait 9\nshow\ntap CrashPopup.ButtonSaveMeOnClick\nwait 1\n" + Left + "wait 4\nshow\ntap CrashPopup.ButtonSaveMeOnClick\nwait 1\n" + Right
+			+ "wait 9\nshow\ntap CrashPopup.ButtonSaveMeOnClick\nwait 1\n" + Left + "wait 4\nshow\ntap CrashPopup.ButtonSaveMeOnClick\nwait 1\n" + Left
 			+ "wait 8\nshow\ntap CrashPopup.ButtonSaveMeOnClick\nshow\nwait 2\nshow\ntap PopupPanel.OKButton\nwait 7\nshow", Returning()));
 		Assert.StartsWith("screen: CrashPopup", shows[0]);
 		Assert.Contains("    crashText\n", shows[0]);
