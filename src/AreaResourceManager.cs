@@ -23,18 +23,19 @@ public class AreaResourceManager : MonoBehaviour
 		{
 			m_GrassAreaAssetData[i].Unload();
 		}
+		ClearArea(RoadSpawnManager.AreaType.Desert);
+		ClearArea(RoadSpawnManager.AreaType.City);
+		ClearArea(RoadSpawnManager.AreaType.Snow);
 		// Frees assets that are no longer referenced once the entries above are unloaded; Unity
 		// runs this asynchronously.
 		Resources.UnloadUnusedAssets();
 	}
 	public void ClearArea(RoadSpawnManager.AreaType areaType)
 	{
-		if(areaType == RoadSpawnManager.AreaType.Grass)
+		List<AssetData> areaAssetData = GetEveryRoadTileFromArea(areaType);
+		for(int i = 0; i < areaAssetData.Count; i++)
 		{
-			for(int i = 0; i < m_GrassAreaAssetData.Count; i++)
-			{
-				m_GrassAreaAssetData[i].Unload();
-			}
+			areaAssetData[i].Unload();
 		}
 	}
 

@@ -129,7 +129,7 @@ public class CarData {
         MaxHandlingPercentages = new float[]{0.75f, 0.8f, 0.85f, 0.9f},
         MaxBrakingPercentages = new float[]{0.64f, 0.69f, 0.74f, 0.79f},
         MaxNOSTimes = new float[]{0, 3f, 4f, 5f},
-        PowerPrices = new int[]{3000, 40000},
+        PowerPrices = new int[]{3000, 4000},
         HandlingPrices = new int[]{3000, 4000, 5000},
         BrakingPrices = new int[]{3000, 4000, 5000},
         NOSTimePrices = new int[]{3000, 4000, 5000},
@@ -694,10 +694,10 @@ public class CarData {
 
     /// <summary>
     /// This getter is not cached and reads the saved colour on every call. When nothing is saved,
-    /// it falls back to Car One's StartColor, not this car's own StartColor.
+    /// it falls back to this car's own StartColor.
     /// </summary>
     public Color GetColor() {
-        return PlayerData.GetColor( CarColorSave + CarId, CarOne.StartColor );
+        return PlayerData.GetColor( CarColorSave + CarId, StartColor );
     }
 
     public Color GetStartColor() {

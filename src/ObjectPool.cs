@@ -54,9 +54,9 @@ public class ObjectPool<T>
 
     public void RemoveAt(int pos)
     {
-        // The oldest active item, at index 0, is always the one moved back to inactive.
-        var obj = ActiveList[0];
-        ActiveList.RemoveAt(0);
+        // The active item at pos is moved back to inactive; 0 is the oldest.
+        var obj = ActiveList[pos];
+        ActiveList.RemoveAt(pos);
         InactiveList.Add(obj);
     }
 

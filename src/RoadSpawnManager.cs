@@ -74,6 +74,8 @@ public class RoadSpawnManager : MonoBehaviour
 			currentArea.RoadPieces[i] = AreaResourceManager.Instance.GetAreaItem(m_CurrentAreaType, i).GetComponent<RoadPiece>();
 
 		}
+		// Any piece of the area may follow one that names no followers.
+		currentArea.CanSpawnAnywhere = currentArea.RoadPieces;
 
 		roadPieceDict = new Dictionary<string, RoadPiecePool>();
 		for (int i = 0; i < currentArea.RoadPieces.Length; i++)
