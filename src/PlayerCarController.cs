@@ -300,6 +300,7 @@ public class PlayerCarController : CarController
 		CarToControl.ForwardSpeed = (CarToControl as PlayerCar).StartSpeed;
 		currentCarSpeed = (CarToControl as PlayerCar).StartSpeed;
 		NOSSpeed = 0;
+		CurrentBoostFieldOfView = 0;
 	}
 
 	private IEnumerator FlashCar()
@@ -992,12 +993,13 @@ public class PlayerCarController : CarController
 			// double the tilt range
 			float TiltingPhoneThreshold = 3.5f;
 			// The tilt is scaled by 3.5 and clamped to ±1. For example, x = 0.2 gives a lean of
-			// 0.7, and about 0.29 or more gives full lean.
+			// 0.7, and about 0.29 or more gives full lean. It adds to the keys' lean, and a side
+			// blocked by a car stays blocked.
 			float tiltingPhonePerFrame = Input.acceleration.x * TiltingPhoneThreshold;
 			tiltingPhonePerFrame = tiltingPhonePerFrame < -1 ? -1 : tiltingPhonePerFrame;
 			tiltingPhonePerFrame = tiltingPhonePerFrame > 1 ? 1 : tiltingPhonePerFrame;
 
-			CarToControl.lean =  tiltingPhonePerFrame ; 
+			CarToControl.lean = Mathf.Clamp(CarToControl.lean + tiltingPhonePerFrame, canMoveLeft ? -1 : 0, canMoveRight ? 1 : 0);
 
 		}
 	}
@@ -1033,11 +1035,18 @@ public class PlayerCarController : CarController
 		}
 	}
 
+	// The running flash, so a second horn stops it before it turns the lights off early.
+	private IEnumerator flashLights;
+
 	public void Horn()
 	{
 		GameAudioController.PlaySound (GameAudioController.Instance.Horn);
-		StopCoroutine (FlashLights ());
-		StartCoroutine (FlashLights ());
+		if (flashLights != null)
+		{
+			StopCoroutine (flashLights);
+		}
+		flashLights = FlashLights ();
+		StartCoroutine (flashLights);
 	}
 
 	// flashes the lights when horn is pressed
