@@ -98,7 +98,7 @@ public class BaseTestScreen
 
 	protected static void EndButtonLayoutArea()
 	{
-		GUILayout.EndHorizontal();
+		GUILayout.EndVertical();
 		GUILayout.EndScrollView();
 		GUILayout.EndArea();
 	}

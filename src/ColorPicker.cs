@@ -29,8 +29,8 @@ public class ColorPicker:MonoBehaviour
         Texture2D tex = raw.texture as Texture2D;
         // Converts the local point to a pixel relative to the rect corner; e.g. 50 units into a
         // 100 wide rect on a 256 pixel texture gives x = 128.
-        int x = Mathf.Clamp((int)((point.x - rect.x) * tex.width / rect.width), 0, tex.width);
-        int y = Mathf.Clamp((int)((point.y - rect.y) * tex.height / rect.height), 0, tex.height);
+        int x = Mathf.Clamp((int)((point.x - rect.x) * tex.width / rect.width), 0, tex.width - 1);
+        int y = Mathf.Clamp((int)((point.y - rect.y) * tex.height / rect.height), 0, tex.height - 1);
         col = tex.GetPixel(x, y);
         // Both _Color and _Color2 are set so the car stays one colour.
         MatToChange.SetColor("_Color", col);

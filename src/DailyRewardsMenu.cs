@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Daily reward screen for a five-day streak. Per-day collected flags live in PlayerData under
@@ -111,7 +112,7 @@ public class DailyRewardsMenu : MonoBehaviour, MenuInterface {
                 if (dateOfLastMaxCheck.Day != System.DateTime.Today.Day) {
                     PlayerData.SetBoolSecure("rewardDaysCollected" + i, false);
                     dateOfLastMaxCheck = System.DateTime.Today;
-                    PlayerPrefs.SetString("dateOfLastMaxCheck", dateOfLastMaxCheck.ToString());
+                    PlayerPrefs.SetString("dateOfLastMaxCheck", dateOfLastMaxCheck.ToString(CultureInfo.InvariantCulture));
                 }
             }
 
@@ -172,15 +173,15 @@ public class DailyRewardsMenu : MonoBehaviour, MenuInterface {
         Debug.Log("CHECKY");
         timeOfLastCheck = System.DateTime.Now;
         if (PlayerPrefs.HasKey("TimeOfLastCheck")) {
-            timeOfLastCheck = DateTime.Parse(PlayerPrefs.GetString("TimeOfLastCheck"));
+            timeOfLastCheck = DateTime.Parse(PlayerPrefs.GetString("TimeOfLastCheck"), CultureInfo.InvariantCulture);
         }
 
         if (PlayerPrefs.HasKey("dateOfLastMaxCheck")) {
-            dateOfLastMaxCheck = DateTime.Parse(PlayerPrefs.GetString("dateOfLastMaxCheck"));
+            dateOfLastMaxCheck = DateTime.Parse(PlayerPrefs.GetString("dateOfLastMaxCheck"), CultureInfo.InvariantCulture);
         }
         else {
             dateOfLastMaxCheck = System.DateTime.Today;
-            PlayerPrefs.SetString("dateOfLastMaxCheck", System.DateTime.Today.ToString());
+            PlayerPrefs.SetString("dateOfLastMaxCheck", System.DateTime.Today.ToString(CultureInfo.InvariantCulture));
         }
 
         // CurrentDay is stored in PlayerPrefs, not loaded from the StartingDate, so the two must
@@ -190,7 +191,7 @@ public class DailyRewardsMenu : MonoBehaviour, MenuInterface {
         dateOfStartingTaskStreak = System.DateTime.Now;
 
         if (PlayerPrefs.HasKey("StartingDate")) {
-            dateOfStartingTaskStreak = DateTime.Parse(PlayerPrefs.GetString("StartingDate"));
+            dateOfStartingTaskStreak = DateTime.Parse(PlayerPrefs.GetString("StartingDate"), CultureInfo.InvariantCulture);
         }
 
         CheckForCollectReset();
@@ -293,7 +294,7 @@ public class DailyRewardsMenu : MonoBehaviour, MenuInterface {
     public void Save() {
 
         PlayerPrefs.SetInt("CurrentDay", currentDay);
-        PlayerPrefs.SetString("TimeOfLastCheck", timeOfLastCheck.ToString());
-        PlayerPrefs.SetString("StartingDate", dateOfStartingTaskStreak.ToString());
+        PlayerPrefs.SetString("TimeOfLastCheck", timeOfLastCheck.ToString(CultureInfo.InvariantCulture));
+        PlayerPrefs.SetString("StartingDate", dateOfStartingTaskStreak.ToString(CultureInfo.InvariantCulture));
     }
 }

@@ -83,12 +83,13 @@ public class DragRotate : MonoBehaviour {
 		// here instead.
 		if (!UsesBoxCollider && Input.GetMouseButton (0)) {
 			yDeg -= Input.GetAxis ("Mouse X") * speed;
-			xDeg += Input.GetAxis ("Mouse Z") * speed;
+			xDeg += Input.GetAxis ("Mouse Y") * speed;
 			if (xDeg > MaxXRotation)
 				xDeg = MaxXRotation;
 			if (xDeg < MinXRotation)
 				xDeg = MinXRotation;
-			toRotation = Quaternion.Euler (xDeg, yDeg, 0);
+			toRotation = Quaternion.Euler (0, yDeg, 0);
+			toRotationX = Quaternion.Euler (xDeg, 0, 0);
 		}
 		// The lerp factor deltaTime × 1.5 closes only part of the gap each frame, so the motion
 		// slows as it nears the target.

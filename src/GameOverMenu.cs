@@ -111,7 +111,7 @@ public class GameOverMenu : MonoBehaviour, MenuInterface
 			PlayedAGame = false;
 
 			if(CanDoubleCoin) {
-				DoubleCoinsButton.SetActive(false);
+				DoubleCoinsButton.SetActive(true);
 			} else {
 				DoubleCoinsButton.SetActive(false);
 			}

@@ -79,16 +79,16 @@ public class MainMenu : MonoBehaviour, MenuInterface {
             Car.transform.localScale = Vector3.one;
             Car.transform.localPosition = new Vector3(-0.5f, -0.6f, -3.7f);
             Car.transform.localRotation = Quaternion.Euler(new Vector3(3.6581f, 132.44f, 0.0f));
-        }
 
-        //remove colliders
-        var boxDelete = Car.GetComponentsInChildren<BoxCollider>();
-        // Destroy takes effect at the end of the frame, so the colliders still exist until then.
-        foreach (var box in boxDelete) {
-            Destroy(box);
-        }
+            //remove colliders
+            var boxDelete = Car.GetComponentsInChildren<BoxCollider>();
+            // Destroy takes effect at the end of the frame, so the colliders still exist until then.
+            foreach (var box in boxDelete) {
+                Destroy(box);
+            }
 
-        CarLoader.Instance.LoadDecals(Car.GetComponent<PlayerCar>(), -1, -1, -1, -1);
+            CarLoader.Instance.LoadDecals(Car.GetComponent<PlayerCar>(), -1, -1, -1, -1);
+        }
     }
 
     public void OnHide() {

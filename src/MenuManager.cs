@@ -159,7 +159,7 @@ public class MenuManager : MonoBehaviour
 			mStack.Push ( state );
 			GameAudioController.FilterMusic( true );
 			state.OnShow();
-			GoogleAnalytics.Instance.LogPageView (mStack.Peek ().ToString ());
+			GoogleAnalytics.Instance.LogPageView (state.ToString ());
 		}
 	}
 	public void HideMenu()
@@ -171,8 +171,9 @@ public class MenuManager : MonoBehaviour
 		if( mStack.Count > 0 )
 		{
 			// The uncovered screen gets OnShow again, so OnShow must be safe to repeat.
-			mStack.Peek().OnShow();
-            GoogleAnalytics.Instance.LogPageView (mStack.Peek ().ToString ());
+			MenuInterface uncovered = mStack.Peek();
+			uncovered.OnShow();
+            GoogleAnalytics.Instance.LogPageView (uncovered.ToString ());
 		}
 	}
 

@@ -47,6 +47,7 @@ public class PopupPanel : MonoBehaviour
     // ** OKAY BUTTON ONLY ** //
     public void Choice(string title, string description, UnityAction cancelEvent)
     {
+        tweenScale.onFinished -= Hide;
         //Activate modal panel object
         ModalPanelObject.SetActive(true);
         IsShowing = true;
@@ -83,6 +84,7 @@ public class PopupPanel : MonoBehaviour
     // ** OKAY BUTTON ONLY WITH ICON IMAGE ** //
     public void Choice(string title, string description, Sprite iconImage, UnityAction cancelEvent)
     {
+        tweenScale.onFinished -= Hide;
         //Activate modal panel object
         ModalPanelObject.SetActive(true);
         IsShowing = true;
@@ -148,6 +150,7 @@ public class PopupPanel : MonoBehaviour
     // ** YES, NO AND OK BUTTON ONLY ** //
     public void Choice(string title, string description, UnityAction yesEvent, UnityAction noEvent, UnityAction cancelEvent)
     {
+        tweenScale.onFinished -= Hide;
         //Activate modal panel object
         ModalPanelObject.SetActive(true);
         IsShowing = true;
@@ -182,6 +185,7 @@ public class PopupPanel : MonoBehaviour
     // ** YES AND NO BUTTONS WITH ICON IMAGE ** //
     public void Choice(string title, string description, Sprite iconImage, UnityAction yesEvent, UnityAction noEvent)
     {
+        tweenScale.onFinished -= Hide;
         //Activate modal panel object
         ModalPanelObject.SetActive(true);
         IsShowing = true;
@@ -211,6 +215,7 @@ public class PopupPanel : MonoBehaviour
     // ** YES, NO AND OK BUTTONS WITH ICON IMAGE ** //
     public void Choice(string title, string description, Sprite iconImage, UnityAction yesEvent, UnityAction noEvent, UnityAction cancelEvent)
     {
+        tweenScale.onFinished -= Hide;
         //Activate modal panel object
         ModalPanelObject.SetActive(true);
         IsShowing = true;

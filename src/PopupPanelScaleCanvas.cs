@@ -50,6 +50,7 @@ public class PopupPanelScaleCanvas : MonoBehaviour
 	//This function activates the modal panel.
 	public void Choice(string title, string description, UnityEngine.Events.UnityAction cancelEvent)
 	{		
+		tweenScale.onFinished -= Hide;
 		ModalPanelObject.SetActive(true);
 		IsShowing = true;
 		
@@ -86,6 +87,7 @@ public class PopupPanelScaleCanvas : MonoBehaviour
 	//Variants of the above function depending on what panels you want to be showing.
 	public void Choice(string title, string description, Sprite iconImage, UnityEngine.Events.UnityAction cancelEvent)
 	{
+		tweenScale.onFinished -= Hide;
 		ModalPanelObject.SetActive(true);
 		IsShowing = true;
 				
@@ -148,6 +150,7 @@ public class PopupPanelScaleCanvas : MonoBehaviour
 	//Variants of the above function depending on what panels you want to be showing.
 	public void Choice(string title, string description, UnityEngine.Events.UnityAction yesEvent, UnityEngine.Events.UnityAction noEvent, UnityEngine.Events.UnityAction cancelEvent)
 	{
+		tweenScale.onFinished -= Hide;
 		ModalPanelObject.SetActive(true);
 		IsShowing = true;
 				
@@ -181,6 +184,7 @@ public class PopupPanelScaleCanvas : MonoBehaviour
 	//Variants of the above function depending on what panels you want to be showing.
 	public void Choice(string title, string description, Sprite iconImage, UnityEngine.Events.UnityAction yesEvent, UnityEngine.Events.UnityAction noEvent)
 	{		
+		tweenScale.onFinished -= Hide;
 		ModalPanelObject.SetActive(true);
 		IsShowing = true;
 				
@@ -211,6 +215,7 @@ public class PopupPanelScaleCanvas : MonoBehaviour
 	//Variants of the above function depending on what panels you want to be showing.
 	public void Choice(string title, string description, Sprite iconImage, UnityEngine.Events.UnityAction yesEvent, UnityEngine.Events.UnityAction noEvent, UnityEngine.Events.UnityAction cancelEvent)
 	{
+		tweenScale.onFinished -= Hide;
 		ModalPanelObject.SetActive(true);
 		IsShowing = true;
 				

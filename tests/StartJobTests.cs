@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
@@ -73,7 +74,7 @@ public class StartJobTests
 		// Back the next day, at 2 seconds past the minute of the last check: day 2 is offered.
 		var saved = JsonNode.Parse(File.ReadAllText(prefs));
 		foreach (string key in new[] { "TimeOfLastCheck", "StartingDate" })
-			saved[key][1] = (DateTime.Parse((string)saved[key][1]) - new TimeSpan(24, 0, 2)).ToString();
+			saved[key][1] = (DateTime.Parse((string)saved[key][1], CultureInfo.InvariantCulture) - new TimeSpan(24, 0, 2)).ToString(CultureInfo.InvariantCulture);
 		File.WriteAllText(prefs, saved.ToJsonString());
 		string nextDay = Shows(Host.Run("show", prefs))[0];
 		Assert.Contains("[Collect 1]", nextDay);
