@@ -149,9 +149,10 @@ static class Program
 	static void PrintRace()
 	{
 		var car = PlayerCarController.Instance.CarToControl;
-		Console.Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "race: car {6} x {0:0.0} z {1:0.0} speed {2:0.00}{3}{4}{5}", car.CarBody.position.x,
+		Console.Out.WriteLine(string.Format(CultureInfo.InvariantCulture, "race: car {6} x {0:0.0} z {1:0.0} speed {2:0.00}{3}{4}{5} view {7:0}", car.CarBody.position.x,
 			car.CarBody.position.z, car.ForwardSpeed, PlayerCarController.Instance.CarCrashed ? " crashed" : "",
-			((PlayerCar)car).Boosting ? " boosting" : "", car.Lights.activeSelf ? " lights on" : "", car.name));
+			((PlayerCar)car).Boosting ? " boosting" : "", car.Lights.activeSelf ? " lights on" : "", car.name,
+			Kit.Get<Camera>(PlayerCarController.Instance, "cam").fieldOfView));
 		var pieces = RoadSpawnManager.Instance.roadPieceDict.Values.SelectMany(pool => Kit.Get<ObjectPool<RoadPiece>>(pool, "roadPool").ActiveList)
 			.OrderBy(r => r.RoadObject.transform.position.z).ToList();
 		Console.Out.WriteLine("road: " + string.Join(" ", pieces.Select(r => r.RoadObject.transform.position.z.ToString("0", CultureInfo.InvariantCulture))));

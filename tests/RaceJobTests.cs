@@ -120,7 +120,8 @@ public class RaceJobTests
 		string earn = "wait 30\ntilt 0.3\nframes 12\ntilt 0\nwait 30\nshow\ntap PopupPanel.NoButton\nwait 1\ntap GameOverMenu.PlayAgainOnClick\n";
 		var shows = Shows(Host.Run(Garage + Go + BetweenLanes + Speed + "show\n" + earn + Go + BetweenLanes + Speed + earn + Go + BetweenLanes + Speed + earn
 			+ "tap UpgradesTab\ntap CarUpgrades.NitroUpOnClick\n" + Go + BetweenLanes + Speed + "wait 5\nshow\ntap PlayerCarController.ActivateNOS\nwait 1\nshow\n"
-			+ "wait 5\nshow\ntap PlayerCarController.Horn\nframes 2\nshow\nwait 1\nshow", Returning()));
+			+ "wait 5\nshow\ntap PlayerCarController.Horn\nframes 2\nshow\nwait 1\nshow\n"
+			+ "wait 4\ntap PlayerCarController.ActivateNOS\ntilt -0.3\nframes 11\ntilt 0\nwait 7\ntap CrashPopup.ButtonSaveMeOnClick\nwait 1\nshow", Returning()));
 		Assert.DoesNotContain("nosButton", shows[0]);
 		Assert.True(Number(shows[3], "totalCoin") >= 500);
 		Assert.Contains("  [nosButton]\n", shows[4]);
@@ -131,6 +132,8 @@ public class RaceJobTests
 		Assert.Contains(" lights on", shows[7]);
 		Assert.Matches("sounds: .*Horn", shows[7]);
 		Assert.DoesNotContain(" lights on", shows[8]);
+		// Saved from a crash into a truck while boosting: the view is back to the car's speed, no boost left in it.
+		Assert.InRange(Car(shows[9], "view"), 60f, 66f);
 
 		// The horn moves the sedan 27 units ahead in the car's lane.
 		shows = Shows(Host.Run(Garage + Go + Speed + Left + "wait 3.7\ntap PlayerCarController.Horn\nframes 2\nshow", Returning()));
