@@ -154,13 +154,16 @@ public class GarageJobTests
 	public void TabsShowTheirPanelAndTheStandTurnsAndFreeCoinsHaveNoVideo()
 	{
 		var shows = Shows(Host.Run("tap DailyRewardsMenu.Collect 0\n" + RaceJobTests.Garage + "show\ndrag 0.5 0\nwait 1\nshow\ntap WheelsTab\nshow\ntap DecalsTab\ntap UpgradesTab\nshow\n"
-			+ "tap CarColourPickerMenu.FreeCoinOnClick\nshow\ntap PopupPanel.OKButton\nwait 1\nkey Escape\nshow", Returning()));
+			+ "tap CarColourPickerMenu.FreeCoinOnClick\nshow\nwait 1\ntap PopupPanel.OKButton\ntap CarColourPickerMenu.FreeCoinOnClick\nwait 1\nshow\n"
+			+ "tap PopupPanel.OKButton\nwait 1\nkey Escape\nshow", Returning()));
 		string[] menus = { "colourMenu", "wheelMenu", "decalMenu", "upgradesMenu" };
 		Assert.Equal(new[] { "colourMenu" }, menus.Where(m => shows[0].Contains("    " + m + "\n")));
 		Assert.NotEqual(Regex.Match(shows[0], "turned -?[0-9]+").Value, Regex.Match(shows[1], "turned -?[0-9]+").Value);
 		Assert.Equal(new[] { "wheelMenu" }, menus.Where(m => shows[2].Contains("    " + m + "\n")));
 		Assert.Equal(new[] { "upgradesMenu" }, menus.Where(m => shows[3].Contains("    " + m + "\n")));
 		Assert.Contains("popup: VIDEO ADVERT | No Video Available, please try again later.", shows[4]);
-		Assert.StartsWith("screen: MainMenu", shows[5]);
+		// Asked again while the first closes: the new popup stays open.
+		Assert.Contains("popup: VIDEO ADVERT", shows[5]);
+		Assert.StartsWith("screen: MainMenu", shows[6]);
 	}
 }

@@ -46,15 +46,18 @@ public class RaceJobTests
 		string prefs = Returning();
 		string toArea = "tap MainMenu.StartGameOnClick\ntap ModeSelect.NextOnClick\n";
 		var shows = Shows(Host.Run(CloseBonus + toArea + "tap AreaSelectMenu.DesertOnClick\ntap AreaSelectMenu.NightOnClick\nshow\n"
-			+ "tap AreaSelectMenu.PurchaseArea\nshow\ntap PopupPanelScaleCanvas.OKButton\nwait 1\ntap AreaSelectMenu.PlayOnClick\nshow\n" + Go + "show", prefs));
+			+ "tap AreaSelectMenu.PurchaseArea\nshow\nwait 1\ntap PopupPanelScaleCanvas.OKButton\ntap AreaSelectMenu.PurchaseArea\nwait 1\nshow\ntap PopupPanelScaleCanvas.OKButton\nwait 1\n"
+			+ "tap AreaSelectMenu.PlayOnClick\nshow\n" + Go + "show", prefs));
 		Assert.Contains("    DesertBack\n", shows[0]);
 		Assert.Contains("    NightBack\n", shows[0]);
 		Assert.Contains("    NightPadlock\n", shows[0]);
 		Assert.Equal("10000", Line(shows[0], "NightPrice"));
 		Assert.Contains("popup: Can't Afford :'( | You need 10,000 more coins to buy this, would you like to buy 20,000 coins for $1.99", shows[1]);
 		Assert.Equal("0", Line(shows[1], "coinText"));
-		Assert.StartsWith("screen: CarColourPicker", shows[2]);
-		Assert.Matches("tiles: Tile Sand [^,]*Prefab", shows[3]);
+		// Asked again while the first closes: the new popup stays open.
+		Assert.Contains("popup: Can't Afford :'(", shows[2]);
+		Assert.StartsWith("screen: CarColourPicker", shows[3]);
+		Assert.Matches("tiles: Tile Sand [^,]*Prefab", shows[4]);
 
 		// One race earns the coins and the gem of the night in the country.
 		Host.Run(Garage + CrashRun + "tap GameOverMenu.HomeOnClick", prefs);
@@ -202,6 +205,7 @@ public class RaceEndJobTests
 		Assert.Equal(total, int.Parse(Line(over, "NearMissAmount")) + int.Parse(Line(over, "HighSpeedAmount")) + int.Parse(Line(over, "OncomingAmount"))
 			+ int.Parse(Line(over, "TotalDistanceAmount")));
 		Assert.Equal(total.ToString("N0"), Line(over, "totalCoin"));
+		Assert.Contains("[DoubleCoinsOnClick]", over);
 		Assert.Equal("$10.99", Line(over, "car14Price"));
 		Assert.Equal("$21.99", Line(over, "car19Price"));
 		Assert.Equal("$25.99", Line(over, "car21Price"));
