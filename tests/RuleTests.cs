@@ -85,6 +85,66 @@ public class RuleTests
 		Assert.Equal(1.6f, go.transform.position.x, 3);
 		Assert.Equal(2, truck.CurrentLane);
 	}
+
+	[Fact]
+	public void SteeringTowardACarBesideThePlayerIsBlockedAndKeysAddToTheTilt()
+	{
+		var go = new GameObject("Player");
+		go.transform.position = new Vector3(1.6f, 0, 100);
+		var car = go.AddComponent<PlayerCar>();
+		car.CarBody = go.transform;
+		car.Extents = new Vector3(2, 1.4f, 4.4f);
+		var controller = go.AddComponent<PlayerCarController>();
+		controller.CarToControl = car;
+		var sedan = new GameObject("Sedan");
+		sedan.transform.position = new Vector3(-0.4f, 0, 100);
+		var other = sedan.AddComponent<Car>();
+		other.CarBody = sedan.transform;
+		other.Extents = car.Extents;
+		for (int i = 0; i < 30; i++) EngineLoop.Step(1 / 60f);
+		try
+		{
+			// Pressed against a sedan on its left: tilting left leans nowhere, tilting right still steers.
+			controller.HittingCar(sedan.AddComponent<BoxCollider>());
+			Input.acceleration = new Vector3(-0.3f, 0, 0);
+			controller.SetLean();
+			Assert.Equal(0f, car.lean);
+			Input.acceleration = new Vector3(0.3f, 0, 0);
+			controller.SetLean();
+			Assert.Equal(1f, car.lean);
+
+			// The keys steer with the phone held level.
+			Input.acceleration = Vector3.zero;
+			Input.SetAxis("Horizontal", 0.5f);
+			controller.SetLean();
+			Assert.Equal(0.5f, car.lean);
+		}
+		finally
+		{
+			Input.acceleration = Vector3.zero;
+			Input.SetAxis("Horizontal", 0);
+			Object.DestroyImmediate(sedan);
+			Object.DestroyImmediate(go);
+		}
+	}
+
+	[Fact]
+	public void DailyBonusDatesAreReadBackAfterTheLanguageChanges()
+	{
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		try
+		{
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("ko-KR");
+			var menu = new GameObject("DailyBonus").AddComponent<DailyRewardsMenu>();
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+			Assert.Null(Record.Exception(() => menu.TimeCheck()));
+			Assert.Equal(0, menu.GetCurrentDayIntoStreak());
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+	}
 }
 
 public class CarDataRuleTests
