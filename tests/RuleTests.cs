@@ -50,36 +50,36 @@ public class RuleTests
 			box.size = new Vector3(2, 1.4f, 4.4f);
 			beside[i] = box.transform;
 		}
+		void SedansAt(float z)
+		{
+			beside[0].position = new Vector3(-2.4f, 0, z);
+			beside[1].position = new Vector3(5.6f, 0, z);
+		}
 
 		// Sedans beside the truck's front half in both lanes: it stays.
-		beside[0].position = new Vector3(-2.4f, 0, 104);
-		beside[1].position = new Vector3(5.6f, 0, 104);
+		SedansAt(104);
 		truck.ShouldChangeLane = true;
 		controller.OnUpdate();
 		Assert.False(truck.IsChangingLane);
 
 		// Sedans just ahead of its front: the lane is free.
-		beside[0].position = new Vector3(-2.4f, 0, 107);
-		beside[1].position = new Vector3(5.6f, 0, 107);
+		SedansAt(107);
 		truck.ShouldChangeLane = true;
 		controller.OnUpdate();
 		Assert.True(truck.IsChangingLane);
 
 		// A car moves in beside it before it has moved: the change is called off, and it may try again.
-		beside[0].position = new Vector3(-2.4f, 0, 104);
-		beside[1].position = new Vector3(5.6f, 0, 104);
+		SedansAt(104);
 		EngineLoop.Step(1 / 60f);
 		Assert.False(truck.IsChangingLane);
 		Assert.Equal(2, truck.CurrentLane);
 
 		// One moves in after a second: the truck goes back, and it is in its old lane again.
-		beside[0].position = new Vector3(-2.4f, 0, 107);
-		beside[1].position = new Vector3(5.6f, 0, 107);
+		SedansAt(107);
 		truck.ShouldChangeLane = true;
 		controller.OnUpdate();
 		for (int i = 0; i < 60; i++) EngineLoop.Step(1 / 60f);
-		beside[0].position = new Vector3(-2.4f, 0, 104);
-		beside[1].position = new Vector3(5.6f, 0, 104);
+		SedansAt(104);
 		for (int i = 0; i < 600 && truck.IsChangingLane; i++) EngineLoop.Step(1 / 60f);
 		Assert.False(truck.IsChangingLane);
 		Assert.Equal(1.6f, go.transform.position.x, 3);
