@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static Host;
 
-/// <summary>Issue: the garage, its cars, colours, wheels, decals and upgrades.</summary>
+/// <summary>The garage, its cars, colours, wheels, decals and upgrades.</summary>
 public class GarageJobTests
 {
 	static string richPrefs;

@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static Host;
 
-/// <summary>Issue: a standard race, from the mode select to the game over screen.</summary>
+/// <summary>A standard race, from the mode select to the game over screen.</summary>
 public class RaceJobTests
 {
 	public const string CloseBonus = "tap DailyRewardsMenu.CloseButtonOnClick\nwait 1\n";

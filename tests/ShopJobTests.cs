@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 using static Host;
 
-/// <summary>Issue: the shop, the settings and the popups.</summary>
+/// <summary>The shop, the settings and the popups.</summary>
 public class ShopJobTests
 {
 	const string Menu = "tap DailyRewardsMenu.Collect 0\n" + RaceJobTests.CloseBonus;

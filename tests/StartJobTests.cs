@@ -5,7 +5,7 @@ using System.Text.Json.Nodes;
 using Xunit;
 using static Host;
 
-/// <summary>Issue: the start. The host runs the game scene and the main menu works.</summary>
+/// <summary>The start: the host runs the game scene and the main menu works.</summary>
 public class StartJobTests
 {
 	[Fact]

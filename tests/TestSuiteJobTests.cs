@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 using static Host;
 
-/// <summary>Issue: the SDK test suite scene.</summary>
+/// <summary>The SDK test suite scene.</summary>
 public class TestSuiteJobTests
 {
 	static string[] Run(string script, out string output)

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Host;
 
-/// <summary>Issue: the timed modes, time attack and time trial.</summary>
+/// <summary>The timed modes, time attack and time trial.</summary>
 public class TimedModeJobTests
 {
 	const string Go = RaceJobTests.Go, BetweenLanes = RaceJobTests.BetweenLanes, Speed = RaceJobTests.Speed;
