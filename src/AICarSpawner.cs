@@ -113,7 +113,7 @@ public class AICarSpawner : MonoBehaviour
 		{
 			for(int j =0; j < AICarTypes.Length; j++) 
 			{
-				GameObject aiCar = (GameObject) Instantiate(AICarTypes[j].gameObject);
+				GameObject aiCar = Instantiate(AICarTypes[j].gameObject);
 				aiCar.GetComponent<AICar>().carController = aiCar.GetComponent<CarController>();
 				aiCar.GetComponent<CarController>().OnStart();
 				InactiveCarList.Add(aiCar.GetComponent<AICar>());

@@ -418,7 +418,7 @@ public class CarColourPickCars : MonoBehaviour
 
         // The reflection is the car flipped 180 degrees about Z under the car's first child, and
         // sits 0.4 below it to look like a mirror image.
-        reflectionCar = Instantiate(Car) as GameObject;
+        reflectionCar = Instantiate(Car);
         reflectionCar.transform.parent = Car.transform.GetChild(0);
         reflectionCar.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 180));
         reflectionCar.transform.localScale = Vector3.one;
@@ -432,7 +432,7 @@ public class CarColourPickCars : MonoBehaviour
         }
 
         // The plinth is placed under the same child so it turns with the car when dragged.
-        GameObject temp = Instantiate(plynth) as GameObject;
+        GameObject temp = Instantiate(plynth);
         temp.transform.parent = Car.transform.GetChild(0);
         temp.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
         temp.transform.localScale = Vector3.one;
@@ -440,7 +440,7 @@ public class CarColourPickCars : MonoBehaviour
 
         // DragRotate is expected on an ancestor of CarHolder. It spins the child on Y and tilts
         // the root on X.
-        DragRotate drag = Car.GetComponentInParent<DragRotate>() as DragRotate;
+        DragRotate drag = Car.GetComponentInParent<DragRotate>();
         drag.YRotObject = Car.transform.GetChild(0).gameObject;
         drag.XRotObject = Car.transform.gameObject;
         drag.Reset();

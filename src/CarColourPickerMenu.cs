@@ -93,7 +93,7 @@ public class CarColourPickerMenu : MonoBehaviour, MenuInterface
             hasBeenHidden = false;
             // Advert height is divided by the canvas scale factor to get canvas units; e.g. a 100
             // pixel banner at scale 2 lifts the panels by 50.
-            float bannerHeight = ((float)AVAdMobManager.Instance.GetAdvertHeight() / canvas.scaleFactor);
+            float bannerHeight = AVAdMobManager.Instance.GetAdvertHeight() / canvas.scaleFactor;
             AdvertHolderTransform.anchoredPosition3D = new Vector3(AdvertHolderTransform.anchoredPosition3D.x, bannerHeight, AdvertHolderTransform.anchoredPosition3D.z);
             // All four holders take x and z from AdvertHolderTransform, so they share one
             // horizontal position and only y follows the banner.
@@ -193,7 +193,7 @@ public class CarColourPickerMenu : MonoBehaviour, MenuInterface
     /// </summary>
     public void OnUpdate()
     {
-        float bannerHeight = ((float)AVAdMobManager.Instance.GetAdvertHeight() / canvas.scaleFactor);
+        float bannerHeight = AVAdMobManager.Instance.GetAdvertHeight() / canvas.scaleFactor;
         AdvertHolderTransform.anchoredPosition3D = new Vector3(AdvertHolderTransform.anchoredPosition3D.x, bannerHeight, AdvertHolderTransform.anchoredPosition3D.z);
         AdvertHolderTransformWheel.anchoredPosition3D = new Vector3(AdvertHolderTransform.anchoredPosition3D.x, bannerHeight, AdvertHolderTransform.anchoredPosition3D.z);
         AdvertHolderTransformDecal.anchoredPosition3D = new Vector3(AdvertHolderTransform.anchoredPosition3D.x, bannerHeight, AdvertHolderTransform.anchoredPosition3D.z);

@@ -34,14 +34,14 @@ public class CarLoader : MonoBehaviour
         // first, so only one car prefab stays in memory at a time.
         if (CarResourceManager.Instance.GetCar(carId).IsLoaded())
         {
-            CarObject = (GameObject)Instantiate(CarResourceManager.Instance.GetCar(carId).ObjectData);
+            CarObject = Instantiate(CarResourceManager.Instance.GetCar(carId).ObjectData);
         }
         else
         {
             // Clearing before Load matters: reversing the order would unload the car just loaded.
             CarResourceManager.Instance.ClearCars();
             CarResourceManager.Instance.GetCar(carId).Load();
-            CarObject = (GameObject)Instantiate(CarResourceManager.Instance.GetCar(carId).ObjectData);
+            CarObject = Instantiate(CarResourceManager.Instance.GetCar(carId).ObjectData);
         }
 
         return CarObject;
@@ -55,13 +55,13 @@ public class CarLoader : MonoBehaviour
     {
         if (CarResourceManager.Instance.GetWheel(wheelId).IsLoaded())
         {
-            WheelObject = (GameObject)Instantiate(CarResourceManager.Instance.GetWheel(wheelId).ObjectData);
+            WheelObject = Instantiate(CarResourceManager.Instance.GetWheel(wheelId).ObjectData);
         }
         else
         {
             CarResourceManager.Instance.ClearWheels();
             CarResourceManager.Instance.GetWheel(wheelId).Load();
-            WheelObject = (GameObject)Instantiate(CarResourceManager.Instance.GetWheel(wheelId).ObjectData);
+            WheelObject = Instantiate(CarResourceManager.Instance.GetWheel(wheelId).ObjectData);
         }
 
         return WheelObject;

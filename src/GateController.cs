@@ -30,7 +30,7 @@ public class GateController : MonoBehaviour
     void Start()
     {
         // A single gate object is reused. Spawning only moves it and shows it.
-        currentGate = (GameObject)Instantiate(Gate);
+        currentGate = Instantiate(Gate);
         currentGate.SetActive(false);
     }
 

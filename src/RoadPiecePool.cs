@@ -35,7 +35,7 @@ public class RoadPiecePool
         // is larger, so spawning normally avoids Instantiate.
         while (roadPool.CanAdd())
         {
-            var road = (GameObject)MonoBehaviour.Instantiate(Road.gameObject);
+            var road = MonoBehaviour.Instantiate(Road.gameObject);
             roadPool.AddToPool(road.GetComponent<RoadPiece>());
             road.SetActive(false);
         } // End for pool
@@ -50,7 +50,7 @@ public class RoadPiecePool
         {
             // This creates a spike in white noise, which means the game will freeze slightly
             // However this shouldn't happen much since we pool the road pieces
-            var road = (GameObject)MonoBehaviour.Instantiate(Road.gameObject);
+            var road = MonoBehaviour.Instantiate(Road.gameObject);
             roadPool.ForceAddToPool(road.GetComponent<RoadPiece>());
             road.SetActive(false);
 
