@@ -277,9 +277,8 @@ public class AICarSpawner : MonoBehaviour
 			if(carCount < currentMaxSpawnAmount) 
 			{
 				float currentChanceRandom = Random.Range(0f, 1f);
-				float currentChancePerLaneTemp = currentChancePerLaneOncoming;
 				//Check if spawn cars
-				if(currentChanceRandom <= currentChancePerLaneTemp) 
+				if(currentChanceRandom <= currentChancePerLaneOncoming) 
 				{
 					int randomCarIndex = Random.Range(0, InactiveCarList.Count);
 					AICar newCar = InactiveCarList[randomCarIndex];
@@ -352,9 +351,8 @@ public class AICarSpawner : MonoBehaviour
 					if(carCount < currentMaxSpawnAmount && carsSpawned < maxCarsSpawn) 
 					{
 						float currentChanceRandom = Random.Range(0f, 1f);
-						float currentChancePerLaneTemp = currentChancePerLane;
 						//Check if spawn cars
-						if(currentChanceRandom <= currentChancePerLaneTemp) 
+						if(currentChanceRandom <= currentChancePerLane) 
 						{
 							carsSpawned++;
 							int randomCarIndex = Random.Range(0, InactiveCarList.Count);

@@ -37,8 +37,6 @@ public class AVAdRenderer : MonoBehaviour
 	void OnEnable()
 	{
 		string appName = "com.torriro.trafficracing";
-
-		appName = "com.torriro.trafficracing";
 		
 		Debug.Log (slotName);
 		AVHouseAd publicAd = AVHouseAdManager.Instance.GetAdFromSlot(slotName);

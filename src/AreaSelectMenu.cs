@@ -75,8 +75,7 @@ public class AreaSelectMenu : MonoBehaviour, MenuInterface
 
         public bool IsUnlocked(int area)
         {
-            bool unlocked = AlwaysUnlocked[area] || PlayerData.GetBoolSecure(idString + ID + " " + area);
-            return unlocked;
+            return AlwaysUnlocked[area] || PlayerData.GetBoolSecure(idString + ID + " " + area);
         }
 
         public void SetUnlocked(int area)

@@ -346,8 +346,7 @@ public class AudioManager : MonoBehaviour
     {
         // Gives semitone steps scaled so that i of 1 means pitch 1: 2^((i-49)/12)*16 equals
         // 2^((i-1)/12), so i=13 gives 2.0 and i=15 about 2.24.
-        float tone = Mathf.Pow(2, (i - MAX_TONES) / 12f) * FREQ_A4 / FREQ_A0;
-        return tone;
+        return Mathf.Pow(2, (i - MAX_TONES) / 12f) * FREQ_A4 / FREQ_A0;
     }
 
     public int pitchCount = 1;

@@ -90,7 +90,6 @@ public class BaseTestScreen
 
 	protected static void BeginButtonLayoutArea()
 	{
-		float offset = Screen.width - GetAppropriateButtonWidth();
 		GUILayout.BeginArea( new Rect(0, 0, Screen.width, Screen.height) );
 		scrollVector = GUILayout.BeginScrollView( scrollVector, guiStyle );
 		GUILayout.BeginVertical();

@@ -232,7 +232,7 @@ public class PlayerCarController : CarController
 				glassSmashEffect.Broken_Big = Mathf.Min (128, 128 * time * 16);
 			}
 
-			time += Time.deltaTime / 1;
+			time += Time.deltaTime;
 			count++;
 			yield return new WaitForEndOfFrame ();
 		}
@@ -313,8 +313,8 @@ public class PlayerCarController : CarController
 		// crash and always ends with the body visible.
 		while (time < 3 && !CarCrashed ) 
 		{
-			time += Time.deltaTime / 1;
-			timeSinceFlash += Time.deltaTime / 1;
+			time += Time.deltaTime;
+			timeSinceFlash += Time.deltaTime;
 
 			if (timeSinceFlash > timeBetweenFlash) 
 			{
@@ -628,7 +628,7 @@ public class PlayerCarController : CarController
 
 	public override void UpdateCarSpeed()
 	{
-		TimeTrack += Time.deltaTime / 1;
+		TimeTrack += Time.deltaTime;
 
 		if (CarToControl != null)
 		{
@@ -819,7 +819,7 @@ public class PlayerCarController : CarController
 
 		while (timeInNos  > 0) 
 		{
-			timeInNos -= Time.deltaTime;;
+			timeInNos -= Time.deltaTime;
 			nosFillTime += Time.deltaTime;
 			nosImage.fillAmount = 1 - (nosFillTime / timeToEmptyNOS);
 
@@ -1069,7 +1069,7 @@ public class PlayerCarController : CarController
 
 		while(time < timeLightsOn && count < 1000)
 		{
-			time += Time.deltaTime / 1;
+			time += Time.deltaTime;
 			count++;
 			yield return new WaitForEndOfFrame ();
 		}
