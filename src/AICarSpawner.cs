@@ -273,7 +273,7 @@ public class AICarSpawner : MonoBehaviour
 		{
 			// Lane x is 4i - 6.4. Oncoming uses lanes 0 and 1 (-6.4, -2.4); same-way uses 2 and 3
 			// (1.6, 5.6), or all four outside two-lane mode.
-			laneXChange = 4*(i) - 6.4f;
+			laneXChange = GameConstants.LANE_SPACING*(i) - 6.4f;
 			if(carCount < currentMaxSpawnAmount) 
 			{
 				float currentChanceRandom = Random.Range(0f, 1f);
@@ -345,9 +345,9 @@ public class AICarSpawner : MonoBehaviour
 				int carsSpawned = 0;
 				// At most three same-way cars per pass.
 				int maxCarsSpawn = 3;
-				for(int i =startLane; i < 4; i+=1) 
+				for(int i =startLane; i < GameConstants.NUMBER_OF_LANES; i+=1) 
 				{
-					laneXChange = 4*(i) - 6.4f;
+					laneXChange = GameConstants.LANE_SPACING*(i) - 6.4f;
 					if(carCount < currentMaxSpawnAmount && carsSpawned < maxCarsSpawn) 
 					{
 						float currentChanceRandom = Random.Range(0f, 1f);

@@ -184,7 +184,7 @@ public class Car : MonoBehaviour
     /// <summary>
     /// One lane width. IndicateAndMove also moves the car 4 units per lane change.
     /// </summary>
-    private float ChangeLaneXDistance = 4.0f;
+    private float ChangeLaneXDistance = GameConstants.LANE_SPACING;
 
     #endregion
 

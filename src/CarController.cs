@@ -10,14 +10,7 @@ public partial class CarController : MonoBehaviour {
     /// We need to define the car this controller will control.
     /// </summary>
     public Car CarToControl;
-    /// <summary>
-    /// Also used as a 30x multiplier on the forward force when the car that hits us is boosting. A
-    /// base of 1000..1500 becomes 30000..45000.
-    /// </summary>
     private const float MAX_SPIN_OUT = 30.0f; // The angle which cars will spin when they bump into other cars
-    /// <summary>
-    /// This 0.3 is also the height offset of the distance ray in RayCastForDistance.
-    /// </summary>
     private const float TIME_BETWEEN_HAZARD_BLINK = .3f; // The time between the hazard lights on cars blinking
     private const float TIME_BETWEEN_INDICATOR_BLINK = 0.2f; // The time between the indicators on cars blinking
     
@@ -299,7 +292,7 @@ public partial class CarController : MonoBehaviour {
                         float horizontalForce = UnityEngine.Random.Range(7000, 10000);
                         float verticalForce = UnityEngine.Random.Range(3000, 5000);
                         float forwardForce = UnityEngine.Random.Range(1000, 1500);
-                        forwardForce = CarToRunInto.Boosting ? forwardForce * MAX_SPIN_OUT : forwardForce;
+                        forwardForce = CarToRunInto.Boosting ? forwardForce * 30 : forwardForce;
                         CarToControl.transform.GetComponent<Rigidbody>().AddForce(horizontalForce, verticalForce, forwardForce);
                         CarToControl.transform.GetComponent<Rigidbody>().AddTorque(transform.up + Vector3.forward * UnityEngine.Random.Range(-2000, -3000));
                         GameAudioController.PlaySound(GameAudioController.Instance.CarCrash);
@@ -328,7 +321,7 @@ public partial class CarController : MonoBehaviour {
                         float horizontalForce = UnityEngine.Random.Range(7000, 10000);
                         float verticalForce = UnityEngine.Random.Range(3000, 5000);
                         float forwardForce = UnityEngine.Random.Range(1000, 1500);
-                        forwardForce = CarToRunInto.Boosting ? forwardForce * MAX_SPIN_OUT : forwardForce;
+                        forwardForce = CarToRunInto.Boosting ? forwardForce * 30 : forwardForce;
                         CarToControl.transform.GetComponent<Rigidbody>().AddForce(-horizontalForce, verticalForce, forwardForce);
                         CarToControl.transform.GetComponent<Rigidbody>().AddTorque(transform.up + Vector3.forward * UnityEngine.Random.Range(2000, 3000));
                         GameAudioController.PlaySound(GameAudioController.Instance.CarCrash);
@@ -404,13 +397,13 @@ public partial class CarController : MonoBehaviour {
 
         // Set up the ray
         Ray ray = new Ray(CarToControl.CarBody.position
-            + Vector3.up * TIME_BETWEEN_HAZARD_BLINK
+            + Vector3.up * 0.3f
             - CarToControl.ForwardVector * 1.5f, CarToControl.ForwardVector);
         // Check its not null and we have hit a Car with our ray
         if (Physics.Raycast(ray, out hit, 35))
         {
             // Draw the ray line in the scene
-            Debug.DrawRay(CarToControl.CarBody.position + Vector3.up * TIME_BETWEEN_HAZARD_BLINK
+            Debug.DrawRay(CarToControl.CarBody.position + Vector3.up * 0.3f
             - CarToControl.CarBody.forward * 1.5f, CarToControl.CarBody.forward * hit.distance);
             // a more general instance of a car controller
             CarController otherCar = hit.transform.GetComponent<CarController>();
@@ -773,9 +766,9 @@ public partial class CarController : MonoBehaviour {
         Vector3 side = isLeft ? -CarToControl.CarBody.right : CarToControl.CarBody.right;
         for (int i = -1; i <= 1; i++)
         {
-            Vector3 origin = CarToControl.CarBody.position + Vector3.up * TIME_BETWEEN_HAZARD_BLINK
+            Vector3 origin = CarToControl.CarBody.position + Vector3.up * 0.3f
                 + CarToControl.ForwardVector * (i * CarToControl.Extents.z / 2);
-            if (Physics.Raycast(origin, side, 4 + distanceToSideSwipe))
+            if (Physics.Raycast(origin, side, GameConstants.LANE_SPACING + distanceToSideSwipe))
             {
                 return false;
             }
@@ -840,7 +833,7 @@ public partial class CarController : MonoBehaviour {
                             CarToControl.CurrentLane -= 1;
                             // Change lane to left           
                         }
-                        else if (randomCheckLane == 1 && CarToControl.CurrentLane < 3f)
+                        else if (randomCheckLane == 1 && CarToControl.CurrentLane < GameConstants.NUMBER_OF_LANES - 1)
                         {
                             StartCoroutine(IndicateAndMove(randomCheckLane == 0));
                             CarToControl.CurrentLane += 1;
@@ -939,7 +932,7 @@ public partial class CarController : MonoBehaviour {
                         isMovingBack = true;
                         moveMod *= -1;
                         CarToControl.CurrentLane += (int)moveMod;
-                        distanceMoved = 4 - distanceMoved;
+                        distanceMoved = GameConstants.LANE_SPACING - distanceMoved;
                         if (CarToControl.CarBody.localRotation.eulerAngles.y > 90)
                         {
                             FlashIndicator(isLeft);
@@ -979,7 +972,7 @@ public partial class CarController : MonoBehaviour {
 
                 // if we have moved into the other lane already, stop lerping so they are locked
                 // in their lane
-                if (distanceMoved >= 4)
+                if (distanceMoved >= GameConstants.LANE_SPACING)
                 {
                     // Break the loop back out to our lane check, free to indicate now.
                     time = 20f;
@@ -988,7 +981,7 @@ public partial class CarController : MonoBehaviour {
                     {
                         // Snaps to exactly one lane width from the start, removing per-frame
                         // rounding drift.
-                        CarToControl.CarBody.position = new Vector3(initCarX + (4 * moveMod), CarToControl.CarBody.position.y,
+                        CarToControl.CarBody.position = new Vector3(initCarX + (GameConstants.LANE_SPACING * moveMod), CarToControl.CarBody.position.y,
                             CarToControl.CarBody.position.z);
                     }
                     else

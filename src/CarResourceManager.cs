@@ -218,79 +218,78 @@ public class CarResourceManager : MonoBehaviour
         };
         m_CarAssetData.Insert((int) CarResourcePaths.CarPos.Car25, myCarData);
 
-        // Wheel ids are plain indices 0 to 9; adding a wheel set means appending the next index
-        // here, with no enum to keep in step.
+        // Wheel ids index the wheel list through WheelPos, in the same ascending order as the cars.
         m_WheelAssetData = new List<AssetData>();
 
         myCarData = new AssetData
         {
-            Path = "Cars/Tests/Wheels/Wheel1"
+            Path = WheelResourcePaths.Wheel1Path
         };
 
-        m_WheelAssetData.Insert(0, myCarData);
+        m_WheelAssetData.Insert((int) WheelResourcePaths.WheelPos.Wheel1, myCarData);
 
         myCarData = new AssetData
         {
-            Path = "Cars/Tests/Wheels/Wheel2"
+            Path = WheelResourcePaths.Wheel2Path
         };
 
-        m_WheelAssetData.Insert(1, myCarData);
+        m_WheelAssetData.Insert((int) WheelResourcePaths.WheelPos.Wheel2, myCarData);
 
         myCarData = new AssetData
         {
-            Path = "Cars/Tests/Wheels/Wheel3"
+            Path = WheelResourcePaths.Wheel3Path
         };
 
-        m_WheelAssetData.Insert(2, myCarData);
+        m_WheelAssetData.Insert((int) WheelResourcePaths.WheelPos.Wheel3, myCarData);
 
         myCarData = new AssetData
         {
-            Path = "Cars/Tests/Wheels/Wheel4"
+            Path = WheelResourcePaths.Wheel4Path
         };
 
-        m_WheelAssetData.Insert(3, myCarData);
+        m_WheelAssetData.Insert((int) WheelResourcePaths.WheelPos.Wheel4, myCarData);
 
         myCarData = new AssetData
         {
-            Path = "Cars/Tests/Wheels/Wheel5"
+            Path = WheelResourcePaths.Wheel5Path
         };
 
-        m_WheelAssetData.Insert(4, myCarData);
+        m_WheelAssetData.Insert((int) WheelResourcePaths.WheelPos.Wheel5, myCarData);
 
         myCarData = new AssetData
         {
-            Path = "Cars/Tests/Wheels/Wheel6"
+            Path = WheelResourcePaths.Wheel6Path
         };
 
-        m_WheelAssetData.Insert(5, myCarData);
+        m_WheelAssetData.Insert((int) WheelResourcePaths.WheelPos.Wheel6, myCarData);
 
         myCarData = new AssetData
         {
-            Path = "Cars/Tests/Wheels/Wheel7"
+            Path = WheelResourcePaths.Wheel7Path
         };
 
-        m_WheelAssetData.Insert(6, myCarData);
+        m_WheelAssetData.Insert((int) WheelResourcePaths.WheelPos.Wheel7, myCarData);
 
         myCarData = new AssetData
         {
-            Path = "Cars/Tests/Wheels/Wheel8"
+            Path = WheelResourcePaths.Wheel8Path
         };
 
-        m_WheelAssetData.Insert(7, myCarData);
+        m_WheelAssetData.Insert((int) WheelResourcePaths.WheelPos.Wheel8, myCarData);
 
         myCarData = new AssetData
         {
-            Path = "Cars/Tests/Wheels/Wheel9"
+            Path = WheelResourcePaths.Wheel9Path
         };
 
-        m_WheelAssetData.Insert(8, myCarData);
+        m_WheelAssetData.Insert((int) WheelResourcePaths.WheelPos.Wheel9, myCarData);
 
         myCarData = new AssetData
         {
-            Path = "Cars/Tests/Wheels/Wheel10"
+            Path = WheelResourcePaths.Wheel10Path
         };
 
-        m_WheelAssetData.Insert(9, myCarData);
+        m_WheelAssetData.Insert((int) WheelResourcePaths.WheelPos.Wheel10, myCarData);
     }
 
     /// <summary>

@@ -139,7 +139,7 @@ public class FollowCam : MonoBehaviour
 			
 			ShakeUpdate();
 		}
-		else if(moveAfterDeath < 1) 
+		else if(moveAfterDeath < GameConstants.TIME_TO_WAIT_AFTER_DEATH) 
 		{
 			// Drifts for about one second of accumulated frame time after the target is cleared,
 			// repeating the last frame's movement.

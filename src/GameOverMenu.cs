@@ -284,9 +284,9 @@ public class GameOverMenu : MonoBehaviour, MenuInterface
 		// The gems are granted only on the first click. The popup is skipped if one is already
 		// open, but the gems are still granted.
 		if(!PlayerData.FacebookLiked) {
-			PlayerData.Gems+=2;
+			PlayerData.Gems+=AVAppConstants.FacebookReward;
 			if(!PopupPanel.Instance.IsShowing) {
-				PopupPanel.Instance.Choice(GameAudioController.Instance.IAPPurchaseSuccess, "FACEBOOK REWARD", "You Earned " + 2 + " Gems!", null);
+				PopupPanel.Instance.Choice(GameAudioController.Instance.IAPPurchaseSuccess, "FACEBOOK REWARD", "You Earned " + AVAppConstants.FacebookReward + " Gems!", null);
 			}
 		}
 		PlayerData.FacebookLiked = true;
@@ -299,9 +299,9 @@ public class GameOverMenu : MonoBehaviour, MenuInterface
 		// The same rule as Facebook: the reward comes once, and the flag is set even when no
 		// reward is given.
 		if(!PlayerData.TwitterLiked) {
-			PlayerData.Gems+=2;
+			PlayerData.Gems+=AVAppConstants.TwitterReward;
 			if(!PopupPanel.Instance.IsShowing) {
-				PopupPanel.Instance.Choice(GameAudioController.Instance.IAPPurchaseSuccess, "TWITTER REWARD", "You Earned " + 2 + " Gems!", null);
+				PopupPanel.Instance.Choice(GameAudioController.Instance.IAPPurchaseSuccess, "TWITTER REWARD", "You Earned " + AVAppConstants.TwitterReward + " Gems!", null);
 			}
 		}
 		PlayerData.TwitterLiked = true;

@@ -95,7 +95,7 @@ public class InGameUI : MonoBehaviour, MenuInterface {
 
 	public void SetSpeedoText(float forwardSpeed) {
 		// Speed is scaled by 100 and its sign dropped. -0.5 gives "50 mph".
-		SpeedoText.text = Mathf.Abs(100f * forwardSpeed).ToString("N0") + " mph";
+		SpeedoText.text = Mathf.Abs(GameConstants.SPEEDO_MOD * forwardSpeed).ToString("N0") + " mph";
 	}
 
 	public void SetTimerText(float time) {

@@ -223,7 +223,7 @@ public class PlayerCarController : CarController
 		int count = 0;
 
 		// The loop ends after one second or 1000 frames, whichever comes first.
-		while(time < 1 && count < 1000)
+		while(time < GameConstants.TIME_TO_WAIT_AFTER_DEATH && count < 1000)
 		{
 			if (glassSmashEffect != null) 
 			{
@@ -721,7 +721,7 @@ public class PlayerCarController : CarController
 			if (GameManager.Instance.TwoLaneMode)
 			{
 				//x less than -1 because ramp between oncoming and player lane
-				if(CarToControl.CarBody.position.x < -1 && CarToControl.ForwardSpeed * 100 >= 60)
+				if(CarToControl.CarBody.position.x < -1 && CarToControl.ForwardSpeed * GameConstants.SPEEDO_MOD >= GameConstants.ONCOMING_SPEED_MIN)
 				{
 					oncomingTimer += Time.deltaTime;
 
@@ -742,7 +742,7 @@ public class PlayerCarController : CarController
 			}
 
 			// adds score for time travelled at high speeds
-			if(CarToControl.ForwardSpeed * 100 >= 100)//starts at a speed of 100 kph
+			if(CarToControl.ForwardSpeed * GameConstants.SPEEDO_MOD >= GameConstants.HIGH_SPEED_MIN)//starts at a speed of 100 kph
 			{
 				highSpeedTimer += Time.deltaTime;
 

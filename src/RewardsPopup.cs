@@ -73,10 +73,10 @@ public class RewardsPopup : MonoBehaviour, MenuInterface
 		{
 			// Gems are paid even when the message box is already open. In that case no message
 			// appears and the reward label stays visible.
-			PlayerData.Gems += 2;
+			PlayerData.Gems += AVAppConstants.FacebookReward;
 			if (!PopupPanel.Instance.IsShowing)
 			{
-				PopupPanel.Instance.Choice(GameAudioController.Instance.IAPPurchaseSuccess, "FACEBOOK REWARD", "You Earned " + 2 + " Gems!", null);
+				PopupPanel.Instance.Choice(GameAudioController.Instance.IAPPurchaseSuccess, "FACEBOOK REWARD", "You Earned " + AVAppConstants.FacebookReward + " Gems!", null);
 
 				FacebookRewardText.SetActive (false);
 			}
@@ -92,10 +92,10 @@ public class RewardsPopup : MonoBehaviour, MenuInterface
 	{
 		if (!PlayerData.TwitterLiked) 
 		{
-			PlayerData.Gems += 2;
+			PlayerData.Gems += AVAppConstants.TwitterReward;
 			if (!PopupPanel.Instance.IsShowing)
 			{
-				PopupPanel.Instance.Choice(GameAudioController.Instance.IAPPurchaseSuccess, "TWITTER REWARD", "You Earned " + 2 + " Gems!", null);
+				PopupPanel.Instance.Choice(GameAudioController.Instance.IAPPurchaseSuccess, "TWITTER REWARD", "You Earned " + AVAppConstants.TwitterReward + " Gems!", null);
 
 				TwitterRewardText.SetActive (false);
 			}

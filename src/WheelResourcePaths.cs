@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class WheelResourcePaths {
 	/// <summary>
-	/// Nothing in code ties a WheelPos member to a path constant. Wheel1 matches Wheel1Path only by
-	/// name, so adding a wheel means adding both.
+	/// Each value is the wheel id of the path with the same number, its slot in CarResourceManager's
+	/// wheel list, so adding a wheel means adding both.
 	/// </summary>
 	public enum WheelPos
 	{
