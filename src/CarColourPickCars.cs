@@ -432,11 +432,11 @@ public class CarColourPickCars : MonoBehaviour
         }
 
         // The plinth is placed under the same child so it turns with the car when dragged.
-        GameObject temp = Instantiate(plynth);
-        temp.transform.parent = Car.transform.GetChild(0);
-        temp.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
-        temp.transform.localScale = Vector3.one;
-        temp.transform.localPosition = new Vector3(0, -1.663f,0);
+        GameObject plinthCopy = Instantiate(plynth);
+        plinthCopy.transform.parent = Car.transform.GetChild(0);
+        plinthCopy.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
+        plinthCopy.transform.localScale = Vector3.one;
+        plinthCopy.transform.localPosition = new Vector3(0, -1.663f,0);
 
         // DragRotate is expected on an ancestor of CarHolder. It spins the child on Y and tilts
         // the root on X.
@@ -698,17 +698,16 @@ public class CarColourPickCars : MonoBehaviour
             decalPurchaseText.text = DecalManager.Instance.GetDataForID(id).GetGemPrice(carId).ToString("N0");
         }
 
-        // Despite its name, allOff is true when at least one decal toggle is on.
-        bool allOff = false;
+        bool anyDecalOn = false;
         for (int i = 0; i < decals.Length; i++)
         {
             if (decals[i].DecalToggle.isOn)
             {
-                allOff = true;
+                anyDecalOn = true;
             }
         }
 
-        if (allOff)
+        if (anyDecalOn)
         {
             if (decals[id].DecalToggle.isOn)
             {

@@ -3,7 +3,7 @@ using UnityEngine;
 using System.Collections; // for Enumerator
 using System.Collections.Generic;
 
-public partial class CarController : MonoBehaviour {
+public class CarController : MonoBehaviour {
 
     #region VARIABLES
     /// <summary>

@@ -210,13 +210,13 @@ public class DailyRewardsMenu : MonoBehaviour, MenuInterface {
             for (int i = 0; i < timeLefts.Length; i++) {
                 // Counts down to midnight of the slot's unlock day. With GetDaysCompleted 2, slot
                 // 4 targets two days after today.
-                TimeSpan temp = DateTime.Today.AddDays(i - GetDaysCompleted()) - DateTime.Now;
-                m_PreviousSecond = temp.Seconds;
+                TimeSpan timeLeft = DateTime.Today.AddDays(i - GetDaysCompleted()) - DateTime.Now;
+                m_PreviousSecond = timeLeft.Seconds;
                 // Days are folded into hours, so a 30-hour wait shows as "30:00:00".
-                int hours = temp.Days * 24 + temp.Hours;
+                int hours = timeLeft.Days * 24 + timeLeft.Hours;
                 string hourText = ((hours.ToString().Length == 1) ? "0" : string.Empty) + hours;
-                string minuteText = ((temp.Minutes.ToString().Length == 1) ? "0" : string.Empty) + temp.Minutes;
-                string secondText = ((temp.Seconds.ToString().Length == 1) ? "0" : string.Empty) + temp.Seconds;
+                string minuteText = ((timeLeft.Minutes.ToString().Length == 1) ? "0" : string.Empty) + timeLeft.Minutes;
+                string secondText = ((timeLeft.Seconds.ToString().Length == 1) ? "0" : string.Empty) + timeLeft.Seconds;
                 timeLefts[i].text = hourText + ":" + minuteText + ":" + secondText;
             }
         }
@@ -236,10 +236,10 @@ public class DailyRewardsMenu : MonoBehaviour, MenuInterface {
 
         // Only day and month are matched, looking back up to 365 days, so the year is ignored.
         for (int i = 0; i < 365; i++) {
-            DateTime temp = DateTime.Now.Subtract(TimeSpan.FromDays(i));
+            DateTime day = DateTime.Now.Subtract(TimeSpan.FromDays(i));
 
-            if (temp.Date.Day == dateOfStartingTaskStreak.Date.Day) {
-                if (temp.Date.Month == dateOfStartingTaskStreak.Date.Month) {
+            if (day.Date.Day == dateOfStartingTaskStreak.Date.Day) {
+                if (day.Date.Month == dateOfStartingTaskStreak.Date.Month) {
                     daysSinceStarting = i;
                     found = true;
                     break;

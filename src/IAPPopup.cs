@@ -19,20 +19,20 @@ public class IAPPopup
 
     public static void ShowPopup(int goldCost, int gemCost, bool fromScaleCanvas = false)
     {
-        int num = goldCost - PlayerData.CoinsToSpend;
-        string msg = "You need " + num + " more coins to buy this,\nwould you like to buy xxx IAP for $xxx?";
+        int shortfall = goldCost - PlayerData.CoinsToSpend;
+        string msg = "You need " + shortfall + " more coins to buy this,\nwould you like to buy xxx IAP for $xxx?";
         int idToBuy = 0;
         int amountToBuy = 0;
 
         // The gem pack is offered only when the gem cost exceeds the gold cost.
         if (gemCost > goldCost)
         {
-            num = gemCost - PlayerData.GemsToSpend;
+            shortfall = gemCost - PlayerData.GemsToSpend;
             for (int i = 0; i < gemArrayLength; i++)
             {
                 // Strictly greater, so a shortfall of exactly 25 gems picks the 150 pack. A zero
                 // or negative shortfall picks the first pack.
-                if (IapGems[i, 1] > num)
+                if (IapGems[i, 1] > shortfall)
                 {
                     Debug.Log("GEMS " + IapGems[i, 1]);
                     idToBuy = IapGems[i, 0];
@@ -45,7 +45,7 @@ public class IAPPopup
                     i = IapGems.Length;
                 }
             }
-            msg = "You need " + num + " more gems to buy this,\nwould you like to buy " + amountToBuy + " gems for " + AVAppConstants.InAppPurchases[idToBuy].Price;
+            msg = "You need " + shortfall + " more gems to buy this,\nwould you like to buy " + amountToBuy + " gems for " + AVAppConstants.InAppPurchases[idToBuy].Price;
         }
         else
         {
@@ -53,7 +53,7 @@ public class IAPPopup
             {
                 // A shortfall of 45,000 coins picks the 60,000 pack (index 1). A shortfall of
                 // 2,000,000 falls back to the 1,500,000 pack.
-                if (IapCoins[i, 1] > num)
+                if (IapCoins[i, 1] > shortfall)
                 {
                     Debug.Log("COINS " + IapCoins[i, 1]);
                     idToBuy = IapCoins[i, 0];
@@ -68,7 +68,7 @@ public class IAPPopup
                 }
 
             }
-            msg = "You need " + num.ToString("N0") + " more coins to buy this,\nwould you like to buy " + amountToBuy.ToString("N0") + " coins for " + AVAppConstants.InAppPurchases[idToBuy].Price;
+            msg = "You need " + shortfall.ToString("N0") + " more coins to buy this,\nwould you like to buy " + amountToBuy.ToString("N0") + " coins for " + AVAppConstants.InAppPurchases[idToBuy].Price;
         }
 
         iapSelected = idToBuy;

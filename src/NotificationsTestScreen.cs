@@ -33,8 +33,8 @@ public class NotificationsTestScreen : BaseTestScreen
         {
             // Local time two minutes after the press. For example, pressed at 10:00:00, it is due
             // at 10:02:00.
-            DateTime notTime = DateTime.Now.Add(TimeSpan.FromMinutes(2));
-            AVNotificationsManager.Instance.SetNotification(notTime, "Test title", "test contents", 0);
+            DateTime notificationTime = DateTime.Now.Add(TimeSpan.FromMinutes(2));
+            AVNotificationsManager.Instance.SetNotification(notificationTime, "Test title", "test contents", 0);
         }
 
         BaseTestScreen.EndButtonLayoutArea();

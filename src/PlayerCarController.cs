@@ -692,10 +692,10 @@ public class PlayerCarController : CarController
 
 		// Car engine sound
 		float powerMult = (CarToControl.ForwardSpeed/CarToControl.MaxSpeed + 1.0f) * 4;
-		float v0 = 10.0f; 
+		float rippleFrequency = 10.0f; 
 		// powerMult runs from 4 at standstill to 8 at top speed. The sine term adds a ripple
 		// across that range. For example, at speed 0 this gives about (4 + 1.205) / 4 − 1 ≈ 0.30.
-		float carPitch = (powerMult + Mathf.Exp(Mathf.Sin(v0 * powerMult) / powerMult)) / 4 - 1; 
+		float carPitch = (powerMult + Mathf.Exp(Mathf.Sin(rippleFrequency * powerMult) / powerMult)) / 4 - 1; 
 
 		//make sure loading times are working out, pitch gets overwridden by load otherwise
 		if (MenuManager.Instance.isShowinMenu ("InGameUI")) 

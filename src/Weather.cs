@@ -83,7 +83,7 @@ public class Weather : MonoBehaviour {
 	
 	public virtual void Activate(Light light, CarController carController)
 	{
-		bool m_AreaFound = false;
+		bool areaFound = false;
 
 		// There is no break, so if several entries share the current area, the last matching
 		// entry's settings win.
@@ -91,7 +91,7 @@ public class Weather : MonoBehaviour {
 		{
 			if(area.Area == roadSpawnMan.AreaTypeToCheckAgainst)
 			{
-				m_AreaFound = true;
+				areaFound = true;
 
 				light.gameObject.SetActive(area.SunOn);
 			    light.intensity = area.SunIntensity;
@@ -110,7 +110,7 @@ public class Weather : MonoBehaviour {
 
 		// When no entry matches the current area, the inspector defaults set above are used
 		// instead, including the sun's on/off state.
-		if(!m_AreaFound)
+		if(!areaFound)
 		{
 			m_CarPaintBrightness = CarPaintBrightness;
 			light.gameObject.SetActive(SunOn);

@@ -195,20 +195,20 @@ public class Trail
 			
 		}
 		
-		int c = cols.Count;
-		if(c == 0)
+		int colCount = cols.Count;
+		if(colCount == 0)
 			return;
 
-		// t records whether any colour still had alpha. Alpha drops by deltaTime/decay and is
-		// clamped at zero, so a fully opaque colour fades out in decay seconds.
-		bool t = false;
+		// anyAlphaLeft records whether any colour still had alpha. Alpha drops by deltaTime/decay
+		// and is clamped at zero, so a fully opaque colour fades out in decay seconds.
+		bool anyAlphaLeft = false;
 		LinkedListNode<Color> node = cols.First;
 		do
 		{
 			if(node.Value.a > 0)
 			{
 				Color col = node.Value;
-				t = true;
+				anyAlphaLeft = true;
 				col.a -= Mathf.Min(Time.deltaTime / decay, col.a);
 				node.Value = col;
 			}
@@ -218,13 +218,13 @@ public class Trail
 		// The trail is destroyed only after growth has stopped and every alpha is zero. Colours go
 		// to the mesh only when their count equals the vertex count, because Unity needs matching
 		// lengths.
-		if(!t && finished)
+		if(!anyAlphaLeft && finished)
 			Dead = true;
-		else if(c == mesh.vertices.Length)
+		else if(colCount == mesh.vertices.Length)
 		{
-			Color[] tmp = new Color[c];
-			cols.CopyTo(tmp, 0);
-			mesh.colors = tmp;
+			Color[] newCols = new Color[colCount];
+			cols.CopyTo(newCols, 0);
+			mesh.colors = newCols;
 		}
 	}
 }
